@@ -1,0 +1,96 @@
+using Microsoft.AspNetCore.Cors;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.EntityFrameworkCore;
+using Newtonsoft.Json;
+using MIROLIX.Logging.Core;
+using System;
+using System.Threading.Tasks;
+using TracerPlus_DotNetCore.TPCore;
+
+namespace TracerPlus_DotNetCore.Controllers
+{
+    [Route("[controller]")]
+    [ApiController]
+    public class ExecuteSqlController : Controller
+    {
+        private readonly TPUserDataDbContext m_pDbContext;
+        private readonly MIROLIX_EventLogger m_pEventLogger;
+        public ExecuteSqlController( TPUserDataDbContext pDbContext, MIROLIX_EventLogger pLogger)
+        {
+            m_pDbContext = pDbContext;
+            m_pEventLogger = pLogger;
+        }
+
+        [HttpPost]
+        public async Task<ActionResult<string>> ExecuteSql([FromBody] ExecuteSqlJSON[] value)
+        {
+            string sResult = "";
+            try
+            {
+                if (m_pEventLogger.LoggingLevel == eMIROLIX_SSLoggingLevel.Verbose)
+                {
+                    m_pEventLogger.logMessage("ExecuteSqlController::ExecuteSql: " + JsonConvert.SerializeObject(value), eMIROLIX_SSLoggingLevel.Verbose);
+                }
+
+                var conn = m_pDbContext.Database.GetDbConnection();
+                await conn.OpenAsync();
+
+                using (var command = conn.CreateCommand())
+                {
+                    command.CommandText = value[0].sql;
+                    if (command.CommandText.StartsWith("INSERT INTO") || command.CommandText.StartsWith("UPDATE") || command.CommandText.StartsWith("DELETE"))
+                    {
+                        int count =  await command.ExecuteNonQueryAsync();
+                        sResult = count.ToString();
+                    }
+                    else
+                    {
+                        var reader = await command.ExecuteReaderAsync();
+                        object obj = null;
+                        while (await reader.ReadAsync())
+                        {
+                            string sDataType = reader.GetFieldType(0).FullName;
+                            switch (sDataType)
+                            {
+                                case "System.Boolean":
+                                    obj = reader.GetBoolean(0);
+                                    sResult = obj.ToString();
+                                    break;
+                                case "System.Int16":
+                                    obj = reader.GetInt16(0);
+                                    sResult = string.Format("{0}", obj);
+                                    break;
+                                case "System.Int32":
+                                    obj = reader.GetInt32(0);
+                                    sResult = string.Format("{0}", obj);
+                                    break;
+                                case "System.Int64":
+                                    obj = reader.GetInt64(0);
+                                    sResult = string.Format("{0}", obj);
+                                    break;
+                                case "System.Decimal":
+                                    obj = reader.GetDecimal(0);
+                                    sResult = string.Format("{0}", obj);
+                                    break;
+                                case "System.DateTime":
+                                    obj = reader.GetDateTime(0);
+                                    sResult = string.Format("{0}", obj);
+                                    break;
+                                case "System.Byte[]":
+                                    break;
+                                default:
+                                    sResult = reader.GetString(0);
+                                    break;
+                            }
+                        }
+                    }
+                }
+            }
+                catch (Exception eX)
+                {
+                m_pEventLogger.logException(eX);
+                }
+            return sResult;
+        }
+    }
+}
