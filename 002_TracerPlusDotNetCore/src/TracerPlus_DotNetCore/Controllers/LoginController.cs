@@ -16,11 +16,9 @@ using MIROLIX.Logging.Core;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Net;
-using TracerPlusDotNetCore.Data;
 using System.Text.RegularExpressions;
 using System.Security.Cryptography.X509Certificates;
 using Microsoft.Extensions.Configuration.Json;
-using Microsoft.Extensions.Configuration.FileExtensions;
 using Microsoft.Extensions.Configuration.CommandLine;
 
 namespace TracerPlus_DotNetCore.Controllers

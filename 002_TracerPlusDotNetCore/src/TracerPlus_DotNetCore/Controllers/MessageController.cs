@@ -6,7 +6,6 @@ using Microsoft.EntityFrameworkCore;
 using TracerPlus_DotNetCore.Models;
 using TracerPlus_DotNetCore.TPCore;
 using TracerPlus_DotNetCore.LibCore;
-using TracerPlusDotNetCore.Data;
 using Microsoft.Extensions.Configuration;
 using MIROLIX.Logging.Core;
 

@@ -7,7 +7,6 @@ using TracerPlus_DotNetCore.Models;
 using TracerPlus_DotNetCore.TPCore;
 using Microsoft.Extensions.Logging;
 using MIROLIX.TracerPlus.Connect.Core;
-using TracerPlusDotNetCore.Data;
 using System.Reflection;
 using MIROLIX.Logging.Core;
 

@@ -1,4 +1,3 @@
-using OTXDAL.Data.Core;
 using MIROLIX.Data.Core;
 
 namespace TracerPlus_DotNetCore.TPCore

@@ -22,16 +22,8 @@ using System.Data.Common;
 using TracerPlus_DotNetCore.Models;
 
 using MIROLIX.Data;
-using MIROLIX.Data.Common;
-using MIROLIX.Data.Authentication.DomainLib;
 using MIROLIX.Data.Constants;
-using MIROLIX.ApplicationState;
 using MIROLIX.Data.Core;
-using MIROLIX.Data.Printing;
-using MIROLIX.Data.Authentication;
-using MIROLIX.SecurityLibrary;
-using MIROLIX.Stream.DeviceLib;
-using MIROLIX.Stream.Interfaces;
 
 using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.Configuration;

@@ -3,7 +3,6 @@ using Microsoft.Extensions.Configuration;
 using MIROLIX.Data;
 using MIROLIX.Data.Constants;
 using MIROLIX.Data.Core;
-using MIROLIX.Data.Session;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -4,7 +4,6 @@ using Microsoft.Extensions.Configuration;
 using MIROLIX.Data;
 using MIROLIX.Data.Core;
 using MIROLIX.Data.Constants;
-using MIROLIX.Data.Session;
 using System;
 using System.Linq;
  

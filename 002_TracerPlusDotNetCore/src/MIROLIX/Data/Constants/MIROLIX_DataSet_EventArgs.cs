@@ -1,4 +1,3 @@
-using MIROLIX.Data.Access;
 using MIROLIX.Data.Constants;
 using MIROLIX.Data.Core;
 using System;

@@ -12,6 +12,7 @@ namespace MIROLIX.IO.Core
         /// </summary>
         private int m_nProfileId = -1;
         private int m_nProcessId = -1;
+        private int m_nFilterId = -1;
         #endregion
         #region ctor
         public MIROLIX_SyncProcessFilter() { }
@@ -27,6 +28,12 @@ namespace MIROLIX.IO.Core
         {
             set { m_nProcessId = value; }
             get { return m_nProcessId; }
+        }
+
+        public int FilterId
+        {
+            set { m_nFilterId = value; }
+            get { return m_nFilterId; }
         }
 
         #endregion

@@ -72,7 +72,7 @@ namespace MIROLIX.Logging.Core
                     m_eLoggingLevel = value;
                     FirePropertyChanged("LoggingLevel");
                     // This message goes straight to the trace listeners and skips the level check,
-                    // so the change is recorded even when the new level is Off.
+                    // so the change is recorded even when the new level is None.
                     _logMessage("Logging level changed to: " + LoggingLevel.ToString());
                 }
             }
@@ -196,7 +196,7 @@ namespace MIROLIX.Logging.Core
         {
             try
             {
-                if (LoggingLevel == eMIROLIX_SSLoggingLevel.Off)
+                if (LoggingLevel == eMIROLIX_SSLoggingLevel.None)
                 {
                     return;//don't log anything
                 }
@@ -277,13 +277,13 @@ namespace MIROLIX.Logging.Core
             }
         }
         /// <summary>
-        /// The message is logged at CriticalError, so it is written at every level except Off. A
+        /// The message is logged at CriticalError, so it is written at every level except None. A
         /// null or empty comment is left out.
         /// </summary>
         public void logException(System.Exception e
                                 , String sComment)
         {
-            if (LoggingLevel == eMIROLIX_SSLoggingLevel.Off)
+            if (LoggingLevel == eMIROLIX_SSLoggingLevel.None)
             {
                 return;
             }

@@ -1,6 +1,3 @@
-using CSSL.Communications;
-using CSSL.Enumerations;
-using CSSL.Utilities;
 using MIROLIX.Data.Constants;
 using MIROLIX.Net.Core;
 using System;

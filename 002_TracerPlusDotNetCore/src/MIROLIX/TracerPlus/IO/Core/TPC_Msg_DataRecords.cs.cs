@@ -6,7 +6,6 @@ using System.Web;
 using System.Xml;
 using System.Xml.Serialization;
 
-using Microsoft.AspNetCore.Http;
 
 using MIROLIX.Data.Constants;
 using MIROLIX.Helpers.Core;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 
-using CSSL.Xml;
 
 using MIROLIX.Net.Core;
 using MIROLIX.Data.Constants;

@@ -1,4 +1,3 @@
-using MIROLIX.TracerPlus.Constants.Core;
 
 namespace MIROLIX.TracerPlus.IO.Core
 {
@@ -8,7 +7,6 @@ namespace MIROLIX.TracerPlus.IO.Core
     using MIROLIX.Net.Core;
     using MIROLIX.Data.Constants;
     using MIROLIX.Helpers.Core;
-    using MIROLIX.Net.Const.Core;
 
     /// <summary>
     /// Carries a data response's options and its list of synchronized fields, and writes or parses

@@ -1,7 +1,3 @@
-using CSSL.Communications;
-using CSSL.Enumerations;
-using CSSL.Utilities;
-using CSSL.Xml;
 using MIROLIX.Data.Constants;
 using MIROLIX.IO.Core;
 using MIROLIX.Net.Core;
