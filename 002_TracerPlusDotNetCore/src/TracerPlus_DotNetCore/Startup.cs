@@ -78,7 +78,7 @@ namespace TracerPlus_DotNetCore
         public void ConfigureServices(IServiceCollection services)
         {
             // IIS
-            services.AddMvc().SetCompatibilityVersion(CompatibilityVersion.Version_2_1);
+            services.AddMvc(options => options.EnableEndpointRouting = false).AddNewtonsoftJson().SetCompatibilityVersion(CompatibilityVersion.Version_2_1);
             services.AddSingleton(Configuration);
             services.AddHttpClient();
 
@@ -116,11 +116,11 @@ namespace TracerPlus_DotNetCore
             if (!String.IsNullOrEmpty(databasepath))
             {
                 // override default app database path
-                sCoreDbConnString = string.Format("Filename={0}\\TracerPlusCore.db", databasepath); ;
+                sCoreDbConnString = "Filename=" + Path.Combine(databasepath, "TracerPlusCore.db"); ;
                 if (!userdefineddb)
                 {
                     // override the default tracerplus database path
-                    connString = string.Format("Filename={0}\\TracerPlus.db", databasepath);
+                    connString = "Filename=" + Path.Combine(databasepath, "TracerPlus.db");
                 }
             }
 
@@ -271,6 +271,14 @@ namespace TracerPlus_DotNetCore
                 await next.Invoke();
             });
             // cache prevention End
+
+            // Each database gets its schema when it is missing: the user database through its
+            // migrations, the core database from its model.
+            using (var scope = app.ApplicationServices.CreateScope())
+            {
+                scope.ServiceProvider.GetRequiredService<TPUserDataDbContext>().Database.Migrate();
+                scope.ServiceProvider.GetRequiredService<TPCoreDataDbContext>().Database.EnsureCreated();
+            }
 
             app.UseDefaultFiles();
             app.UseStaticFiles();

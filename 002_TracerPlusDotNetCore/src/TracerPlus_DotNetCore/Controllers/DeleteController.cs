@@ -55,7 +55,7 @@ namespace TracerPlus_DotNetCore.Controllers
                 if (value[0].table.name == "AppState")
                 {
                     string sWhereClause = TPContext_Helper.getWhereClause(value[2].where, nSessIndex, value[2].type, null, true, null);
-                    this.m_pCoreDataContext.Database.ExecuteSqlCommand("DELETE FROM AppState " + sWhereClause);
+                    this.m_pCoreDataContext.Database.ExecuteSqlRaw("DELETE FROM AppState " + sWhereClause);
                 }
                 else if (nSessIndex >= 0)
                 {
@@ -87,7 +87,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     {
                         string sTableName = m_pDbContext.getMappedTableName(nSessIndex, false, false);
                         string sWhereClause = TPContext_Helper.getWhereClause(value[2].where, nSessIndex, value[2].type, m_pDbContext, true, pSess);
-                        this.m_pDbContext.Database.ExecuteSqlCommand("DELETE FROM " + sTableName + sWhereClause);
+                        this.m_pDbContext.Database.ExecuteSqlRaw("DELETE FROM " + sTableName + sWhereClause);
                     }
                 }
                 sResp = "";

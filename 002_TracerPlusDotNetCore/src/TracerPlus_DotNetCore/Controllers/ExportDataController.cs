@@ -158,7 +158,7 @@ namespace TracerPlus_DotNetCore.Controllers
                             }
                         }
                         var sSql = string.Format("DELETE FROM {0} {1}", sTableNameToDeleteFrom, sWhere);
-                        m_pDbContext.Database.ExecuteSqlCommand(sSql);
+                        m_pDbContext.Database.ExecuteSqlRaw(sSql);
                     }
 
                     lbl = "{\"filename\":\"" + sFilename + "\"}";
@@ -207,8 +207,8 @@ namespace TracerPlus_DotNetCore.Controllers
                     sQuery = "SELECT " + sField + " FROM " + sTableName + sWhere;
                 }
 
-                var itemsSession = m_pDbContext.getSessionByIndex(nSessionIndex)
-                    .FromSql(sQuery);
+                var itemsSession = m_pDbContext.fromSqlRaw<Models.Session>(m_pDbContext.getSessionTypeByIndex(nSessionIndex),
+                    sQuery);
 
                 foreach (var item in itemsSession)
                 {

@@ -86,7 +86,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     if (bDropDown)
                     {
                         var sSql = string.Format("DELETE FROM {0} WHERE FieldIndex={1}", sTableName, nFieldIndex);
-                        m_pDbContext.Database.ExecuteSqlCommand(sSql);
+                        m_pDbContext.Database.ExecuteSqlRaw(sSql);
                         using (System.IO.TextReader reader = new System.IO.StreamReader(sPath))
                         {
                             using (var csv = new CsvReader(reader))
@@ -123,7 +123,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     else
                     {
                         var sSql = string.Format("DELETE FROM {0}", sTableName);
-                        m_pDbContext.Database.ExecuteSqlCommand(sSql);
+                        m_pDbContext.Database.ExecuteSqlRaw(sSql);
                         using (System.IO.TextReader reader = new System.IO.StreamReader(sPath))
                         {
                             using (var csv = new CsvReader(reader))

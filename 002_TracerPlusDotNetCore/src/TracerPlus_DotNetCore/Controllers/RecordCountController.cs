@@ -55,7 +55,7 @@ namespace TracerPlus_DotNetCore.Controllers
                 if (value[0].table.name == "AppState")
                 {
                     string setHash = TPContext_Helper.getWhereClause(value[1].where, nSessionIndex, value[2].type, null, true, null);
-                    nResult = m_pDbContext.AppState.FromSql("SELECT * FROM AppState" + setHash).Count();
+                    nResult = m_pCoreDataContext.AppState.FromSqlRaw("SELECT * FROM AppState" + setHash).Count();
                 }
                 // Check if in live mode
                 else if (nSessionIndex >= 0 && m_pTPConfig != null)
@@ -83,7 +83,7 @@ namespace TracerPlus_DotNetCore.Controllers
                         var table = m_pDbContext.getSessionByIndex(nSessionIndex);
                         string sSetName = m_pDbContext.getMappedTableName(nSessionIndex, false, false);
                         string setHash = TPContext_Helper.getWhereClause(value[1].where, nSessionIndex, value[1].type, m_pDbContext, true, pSession);
-                        nResult = table.FromSql("SELECT * FROM " + sSetName + setHash).Count();
+                        nResult = m_pDbContext.fromSqlRaw<Session>(m_pDbContext.getSessionTypeByIndex(nSessionIndex), "SELECT * FROM " + sSetName + setHash).Count();
                     }
                 }
                 sResult = nResult.ToString();

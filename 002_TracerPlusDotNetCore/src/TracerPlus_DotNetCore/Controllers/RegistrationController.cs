@@ -116,7 +116,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     m_pEventLogger.logMessage("RegistrationController::Apply: " + JsonConvert.SerializeObject(value), eMIROLIX_SSLoggingLevel.Verbose);
                 }
 
-                m_pCoreDataContext.Database.ExecuteSqlCommand("DELETE FROM Registration");
+                m_pCoreDataContext.Database.ExecuteSqlRaw("DELETE FROM Registration");
 
                 string sDeviceID = value[0].DeviceId;
                 string sOpMode = value[1].OpMode;
@@ -182,7 +182,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     m_pEventLogger.logMessage("RegistrationController::Clear: " + JsonConvert.SerializeObject(value), eMIROLIX_SSLoggingLevel.Verbose);
                 }
 
-                m_pCoreDataContext.Database.ExecuteSqlCommand("DELETE FROM Registration");
+                m_pCoreDataContext.Database.ExecuteSqlRaw("DELETE FROM Registration");
             }
             catch (Exception ex)
             {

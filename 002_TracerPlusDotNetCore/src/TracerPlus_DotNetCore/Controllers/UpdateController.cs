@@ -62,7 +62,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     IEnumerable<DbParameter> pParameters = TPContext_Helper.GetAppStateParameterList(value[1].fields, -1, m_pCoreDataContext);
 
 
-                    int nRetCount = m_pCoreDataContext.Database.ExecuteSqlCommand("UPDATE AppState " + sFieldList + sWhereClause, pParameters);
+                    int nRetCount = m_pCoreDataContext.Database.ExecuteSqlRaw("UPDATE AppState " + sFieldList + sWhereClause, pParameters);
 
                     if (nRetCount <= 0)
                     {
@@ -164,7 +164,7 @@ namespace TracerPlus_DotNetCore.Controllers
                             IEnumerable<DbParameter> pParameters = TPContext_Helper.GetParameterList(value[1].fields, nSessionIndex, m_pDbContext);
 
 
-                            int nRetCount = m_pDbContext.Database.ExecuteSqlCommand("UPDATE " + sRawTableName + sFieldList + sWhereClause, pParameters);
+                            int nRetCount = m_pDbContext.Database.ExecuteSqlRaw("UPDATE " + sRawTableName + sFieldList + sWhereClause, pParameters);
 
                             if (nRetCount <= 0)
                             {

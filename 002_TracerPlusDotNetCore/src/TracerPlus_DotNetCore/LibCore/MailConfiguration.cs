@@ -76,7 +76,7 @@ namespace TracerPlus_DotNetCore.LibCore
                 attachmentStream = File.OpenRead(emailMessage.AttachmentFilename);
                 var attachment = new MimePart()
                 {
-                    ContentObject = new ContentObject(attachmentStream, ContentEncoding.Default),
+                    Content = new MimeContent(attachmentStream, ContentEncoding.Default),
                     ContentDisposition = new ContentDisposition(ContentDisposition.Attachment),
                     ContentTransferEncoding = ContentEncoding.Base64,
                     FileName = Path.GetFileName(emailMessage.AttachmentFilename)
@@ -111,6 +111,31 @@ namespace TracerPlus_DotNetCore.LibCore
                 attachmentStream.Dispose();
                 System.IO.File.Delete(emailMessage.AttachmentFilename);
             }
+        }
+
+        public List<EmailMessage> ReceiveEmail(int maxCount = 10)
+        {
+            List<EmailMessage> aMessages = new List<EmailMessage>();
+            using (var client = new MailKit.Net.Pop3.Pop3Client())
+            {
+                client.Connect(_emailConfiguration.PopServer, _emailConfiguration.PopPort, true);
+                client.AuthenticationMechanisms.Remove("XOAUTH2");
+                client.Authenticate(_emailConfiguration.PopUsername, _emailConfiguration.PopPassword);
+                for (int i = 0; i < client.Count && i < maxCount; i++)
+                {
+                    var message = client.GetMessage(i);
+                    var emailMessage = new EmailMessage
+                    {
+                        Content = !string.IsNullOrEmpty(message.HtmlBody) ? message.HtmlBody : message.TextBody,
+                        Subject = message.Subject
+                    };
+                    emailMessage.ToAddresses.AddRange(message.To.Mailboxes.Select(x => new EmailAddress { Address = x.Address, Name = x.Name }));
+                    emailMessage.FromAddresses.AddRange(message.From.Mailboxes.Select(x => new EmailAddress { Address = x.Address, Name = x.Name }));
+                    aMessages.Add(emailMessage);
+                }
+                client.Disconnect(true);
+            }
+            return aMessages;
         }
 
         public void fromXml(XmlNode pNode)

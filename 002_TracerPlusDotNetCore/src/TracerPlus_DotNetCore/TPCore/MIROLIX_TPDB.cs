@@ -89,7 +89,7 @@ namespace TracerPlus_DotNetCore.TPCore
                     // query the app state
                     string strWhere = TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type, null, true);
 
-                    IQueryable<AppState> lResult = m_pCoreDataContext.AppState.FromSql("SELECT * FROM AppState" + strWhere);
+                    IQueryable<AppState> lResult = m_pCoreDataContext.AppState.FromSqlRaw("SELECT * FROM AppState" + strWhere);
 
                     foreach (AppState appstate in lResult)
                     {
@@ -120,8 +120,8 @@ namespace TracerPlus_DotNetCore.TPCore
                     }
                     string strWhere = " WHERE " + where + " FieldIndex=" + fieldIndex;
 
-                    IQueryable<DropDown> lResult = m_pDbContext.getDropDownByIndex(nSessionIndex)
-                                                                .FromSql("SELECT * FROM " + table_name + strWhere);
+                    IQueryable<DropDown> lResult = m_pDbContext.fromSqlRaw<DropDown>(m_pDbContext.getDropDownTypeByIndex(nSessionIndex),
+                                                                "SELECT * FROM " + table_name + strWhere);
 
                     foreach (DropDown dropdownvalue in lResult)
                     {
@@ -148,8 +148,8 @@ namespace TracerPlus_DotNetCore.TPCore
                                                 true);
                     string sqlBlob = "SELECT * FROM " + m_pDbContext.getMappedTableName(nSessionIndex, false, true) + whereBlob;
 
-                    IQueryable<Blob> lResult = m_pDbContext.getBlobByIndex(nSessionIndex)
-                                                              .FromSql(sqlBlob);
+                    IQueryable<Blob> lResult = m_pDbContext.fromSqlRaw<Blob>(m_pDbContext.getBlobTypeByIndex(nSessionIndex),
+                                                              sqlBlob);
 
                     foreach (Blob blobValue in lResult)
                     {
@@ -410,8 +410,8 @@ namespace TracerPlus_DotNetCore.TPCore
                             }
 
                             // run the sql query
-                            IQueryable<Models.Session> lResult = m_pDbContext.getSessionByIndex(nSessionIndex)
-                                                                            .FromSql(sessionSQL);
+                            IQueryable<Models.Session> lResult = m_pDbContext.fromSqlRaw<Models.Session>(m_pDbContext.getSessionTypeByIndex(nSessionIndex),
+                                                                            sessionSQL);
 
                             // add the records
                             int tempindex = 0;
@@ -559,8 +559,8 @@ namespace TracerPlus_DotNetCore.TPCore
 
                             string strLimit = TPContext_Helper.getLimitClause(pLimits, m_pDbContext);
 
-                            IQueryable<Models.Session> lResult = m_pDbContext.getSessionByIndex(nSessionIndex)
-                                                                            .FromSql("SELECT * FROM " + strLookupTableName + strWhere + strLimit);
+                            IQueryable<Models.Session> lResult = m_pDbContext.fromSqlRaw<Models.Session>(m_pDbContext.getSessionTypeByIndex(nSessionIndex),
+                                                                            "SELECT * FROM " + strLookupTableName + strWhere + strLimit);
 
                             if (lResult != null)
                             {
@@ -659,7 +659,7 @@ namespace TracerPlus_DotNetCore.TPCore
                 if (null != filerootnode)
                 {
                     // first delete the user database
-                    m_pDbContext.Database.ExecuteSqlCommand("DELETE FROM Users");
+                    m_pDbContext.Database.ExecuteSqlRaw("DELETE FROM Users");
 
                     foreach (XmlNode childnode in filerootnode.ChildNodes)
                     {

@@ -597,7 +597,7 @@ namespace TracerPlus_DotNetCore.TPCore
         /// <param name="pFilterProps">Field filter.</param>
         /// <param name="nFilterType">N filter type.</param>
         /// <param name="bIncludeWHERE">If set to <c>true</c> b include where.</param>
-        public static string getWhereClause(FilterProps[] aFilterProps, int nSessionIndex, int nFilterType, TPUserDataDbContext pDB, bool bIncludeWHERE, MIROLIX_Session_Core pSession)
+        public static string getWhereClause(FilterProps[] aFilterProps, int nSessionIndex, int nFilterType, TPUserDataDbContext pDB, bool bIncludeWHERE, MIROLIX_Session_Core pSession = null)
         {
             string sRetVal="";
 

@@ -452,6 +452,113 @@ namespace TracerPlus_DotNetCore.TPCore
 		}
 	}
 
+	/// <summary>
+	/// One row of a tab-delimited session import file, its columns in field order.
+	/// </summary>
+	public class TP_SessionImportItem
+	{
+		public String Field1 { get; set; }
+		public String Field2 { get; set; }
+		public String Field3 { get; set; }
+		public String Field4 { get; set; }
+		public String Field5 { get; set; }
+		public String Field6 { get; set; }
+		public String Field7 { get; set; }
+		public String Field8 { get; set; }
+		public String Field9 { get; set; }
+		public String Field10 { get; set; }
+		public String Field11 { get; set; }
+		public String Field12 { get; set; }
+		public String Field13 { get; set; }
+		public String Field14 { get; set; }
+		public String Field15 { get; set; }
+		public String Field16 { get; set; }
+		public String Field17 { get; set; }
+		public String Field18 { get; set; }
+		public String Field19 { get; set; }
+		public String Field20 { get; set; }
+		public String Field21 { get; set; }
+		public String Field22 { get; set; }
+		public String Field23 { get; set; }
+		public String Field24 { get; set; }
+		public String Field25 { get; set; }
+		public String Field26 { get; set; }
+		public String Field27 { get; set; }
+		public String Field28 { get; set; }
+		public String Field29 { get; set; }
+		public String Field30 { get; set; }
+		public String Field31 { get; set; }
+		public String Field32 { get; set; }
+		public String Field33 { get; set; }
+		public String Field34 { get; set; }
+		public String Field35 { get; set; }
+		public String Field36 { get; set; }
+		public String Field37 { get; set; }
+		public String Field38 { get; set; }
+		public String Field39 { get; set; }
+		public String Field40 { get; set; }
+		public String Field41 { get; set; }
+		public String Field42 { get; set; }
+		public String Field43 { get; set; }
+		public String Field44 { get; set; }
+		public String Field45 { get; set; }
+		public String Field46 { get; set; }
+		public String Field47 { get; set; }
+		public String Field48 { get; set; }
+		public String Field49 { get; set; }
+		public String Field50 { get; set; }
+		public String Field51 { get; set; }
+		public String Field52 { get; set; }
+		public String Field53 { get; set; }
+		public String Field54 { get; set; }
+		public String Field55 { get; set; }
+		public String Field56 { get; set; }
+		public String Field57 { get; set; }
+		public String Field58 { get; set; }
+		public String Field59 { get; set; }
+		public String Field60 { get; set; }
+		public String Field61 { get; set; }
+		public String Field62 { get; set; }
+		public String Field63 { get; set; }
+		public String Field64 { get; set; }
+		public String Field65 { get; set; }
+		public String Field66 { get; set; }
+		public String Field67 { get; set; }
+		public String Field68 { get; set; }
+		public String Field69 { get; set; }
+		public String Field70 { get; set; }
+		public String Field71 { get; set; }
+		public String Field72 { get; set; }
+		public String Field73 { get; set; }
+		public String Field74 { get; set; }
+		public String Field75 { get; set; }
+		public String Field76 { get; set; }
+		public String Field77 { get; set; }
+		public String Field78 { get; set; }
+		public String Field79 { get; set; }
+		public String Field80 { get; set; }
+		public String Field81 { get; set; }
+		public String Field82 { get; set; }
+		public String Field83 { get; set; }
+		public String Field84 { get; set; }
+		public String Field85 { get; set; }
+		public String Field86 { get; set; }
+		public String Field87 { get; set; }
+		public String Field88 { get; set; }
+		public String Field89 { get; set; }
+		public String Field90 { get; set; }
+		public String Field91 { get; set; }
+		public String Field92 { get; set; }
+		public String Field93 { get; set; }
+		public String Field94 { get; set; }
+		public String Field95 { get; set; }
+		public String Field96 { get; set; }
+		public String Field97 { get; set; }
+		public String Field98 { get; set; }
+		public String Field99 { get; set; }
+		public String Field100 { get; set; }
+	}
+
 	public class CSTest
 	{
 		public String epc

@@ -170,6 +170,9 @@ namespace TracerPlus_DotNetCore.TPCore
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
+            // The migrations' recorded model differs from this one only in form, so applying them
+            // at start must not stop on a pending-changes warning.
+            optionsBuilder.ConfigureWarnings(w => w.Ignore(Microsoft.EntityFrameworkCore.Diagnostics.RelationalEventId.PendingModelChangesWarning));
         }
 
         /***************************************/
@@ -1157,6 +1160,24 @@ namespace TracerPlus_DotNetCore.TPCore
         }
 
         /***************************************/
+        /***************************************/
+
+        /// <summary>
+        /// Runs raw SQL on the concrete set of the given entity type (SessionN, SessionN_DD or
+        /// SessionN_Blob), so that its mapped table and column names apply to the rows read, and
+        /// returns them as the base type.
+        /// </summary>
+        public IQueryable<TBase> fromSqlRaw<TBase>(Type tEntity, string sSql)
+        {
+            return (IQueryable<TBase>)GetType().GetMethod(nameof(fromSqlRawOnSet), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .MakeGenericMethod(tEntity, typeof(TBase)).Invoke(this, new object[] { sSql });
+        }
+
+        private IQueryable<TBase> fromSqlRawOnSet<TEntity, TBase>(string sSql) where TEntity : class, TBase
+        {
+            return Set<TEntity>().FromSqlRaw(sSql).Cast<TBase>();
+        }
+
         /***************************************/
 
         public Type getSessionTypeByIndex(int nIndex)
@@ -2226,7 +2247,7 @@ namespace TracerPlus_DotNetCore.TPCore
             {
                 // Once the entity is in the model, its relational table name always replaces the
                 // proposal, whether that name came from an override or from EF's defaults.
-                sNameProposal = et.Relational().TableName;
+                sNameProposal = et.GetTableName();
             }
             return sNameProposal;
         }
@@ -2254,7 +2275,7 @@ namespace TracerPlus_DotNetCore.TPCore
                     {
                         // This returns the column name from the model, which may have been renamed
                         // by the entity configuration for this session index.
-                        sFieldProposal = pi.Relational().ColumnName;
+                        sFieldProposal = pi.GetColumnName();
                         break;
                     }
                 }

@@ -1,5 +1,7 @@
+using System;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Migrations.Operations.Builders;
 
 namespace TracerPlus_DotNetCore.Migrations.TPUserDataDb
 {
@@ -12,6 +14,90 @@ namespace TracerPlus_DotNetCore.Migrations.TPUserDataDb
         private const string ModelNamespace = "TracerPlus_DotNetCore.Models.";
         private const int SessionCount = 32;
         private const int SessionFieldCount = 100;
+
+        /// <summary>
+        /// Creates the 99 tables that Down drops: AppState, Registration, Users and, for each of the
+        /// 32 sessions, SessionN, SessionN_Blob and SessionN_DD.
+        /// </summary>
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            CreateRecIdTable(migrationBuilder, "AppState", table =>
+            {
+                table.Column<string>(name: "fieldindex", nullable: true);
+                table.Column<string>(name: "sessionindex", nullable: true);
+                table.Column<string>(name: "value", nullable: true);
+                table.Column<string>(name: "variable", nullable: true);
+            });
+
+            CreateRecIdTable(migrationBuilder, "Registration", table =>
+            {
+                table.Column<string>(name: "DeviceId", nullable: true);
+                table.Column<string>(name: "OpMode", nullable: true);
+                table.Column<string>(name: "RegCode", nullable: true);
+            });
+
+            for (int session = 1; session <= SessionCount; session++)
+            {
+                string sessionName = "Session" + session;
+
+                CreateRecIdTable(migrationBuilder, sessionName, table =>
+                {
+                    for (int field = 1; field <= SessionFieldCount; field++)
+                    {
+                        table.Column<string>(name: "Field" + field, nullable: true);
+                    }
+                    table.Column<int>(name: "SyncFlag", nullable: true);
+                    table.Column<int>(name: "key_id", nullable: true);
+                });
+
+                CreateRecIdTable(migrationBuilder, sessionName + "_Blob", table =>
+                {
+                    table.Column<string>(name: "blob", nullable: true);
+                    table.Column<string>(name: "field_index", nullable: true);
+                    table.Column<int>(name: "key_id", nullable: false);
+                });
+
+                CreateRecIdTable(migrationBuilder, sessionName + "_DD", table =>
+                {
+                    table.Column<string>(name: "DBValue", nullable: true);
+                    table.Column<string>(name: "DisplayValue", nullable: true);
+                    table.Column<int>(name: "FieldIndex", nullable: false);
+                    table.Column<string>(name: "FilterValue", nullable: true);
+                });
+            }
+
+            CreateRecIdTable(migrationBuilder, "Users", table =>
+            {
+                table.Column<string>(name: "password", nullable: true);
+                table.Column<string>(name: "sessionmask", nullable: true);
+                table.Column<string>(name: "username", nullable: true);
+            });
+        }
+
+        /// <summary>
+        /// Creates a table whose first column is the store-generated int key rec_id, followed by
+        /// the columns that addColumns adds.
+        /// </summary>
+        private static void CreateRecIdTable(MigrationBuilder migrationBuilder, string tableName, Action<ColumnsBuilder> addColumns)
+        {
+            migrationBuilder.CreateTable(
+                name: tableName,
+                columns: table =>
+                {
+                    var columns = new
+                    {
+                        rec_id = table.Column<int>(nullable: false)
+                            .Annotation("Sqlite:Autoincrement", true)
+                            .Annotation("SqlServer:Identity", "1, 1")
+                    };
+                    addColumns(table);
+                    return columns;
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_" + tableName, x => x.rec_id);
+                });
+        }
 
         /// <summary>
         /// This describes the schema as it stands after this migration; EF compares later model
