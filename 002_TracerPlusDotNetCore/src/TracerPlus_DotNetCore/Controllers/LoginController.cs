@@ -229,7 +229,7 @@ namespace TracerPlus_DotNetCore.Controllers
         #region Member Variables
 
         private static string FMT_JSON_LOGIN_RESULT = "{\"username\":\"{0}\",\"password\":\"{1}\", \"sessionmask\":\"{2}\"}";
-        private static string FMT_JSON_LOGIN_FAILED_BUTALLOWED = "{\"result\":\"success\", \"username\":\"{0}\"}";
+        private static string FMT_JSON_LOGIN_FAILED_BUTALLOWED = "{{\"result\":\"success\", \"username\":\"{0}\"}}";
         private static string STR_HEADER_USERAGENT = "User-Agent";
         private static string FMT_TP_USERAGENT = "TracerPlus Dot Net Core - {0}";
         private static string STR_JSON_CLEARREGISTRATION = "{\"result\":\"false\", \"key\":\"\", \"reg\":\"\"}";

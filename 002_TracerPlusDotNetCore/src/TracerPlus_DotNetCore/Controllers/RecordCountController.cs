@@ -82,7 +82,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     {
                         var table = m_pDbContext.getSessionByIndex(nSessionIndex);
                         string sSetName = m_pDbContext.getMappedTableName(nSessionIndex, false, false);
-                        string setHash = TPContext_Helper.getWhereClause(value[1].where, nSessionIndex, value[1].type, m_pDbContext, true, pSession);
+                        string setHash = TPContext_Helper.getWhereClause(value[1].where, nSessionIndex, value[2].type, m_pDbContext, true, pSession);
                         nResult = m_pDbContext.fromSqlRaw<Session>(m_pDbContext.getSessionTypeByIndex(nSessionIndex), "SELECT * FROM " + sSetName + setHash).Count();
                     }
                 }

@@ -62,7 +62,7 @@ namespace TracerPlus_DotNetCore.TPCore
 				{
 					string colName = m_pConfig[sRecIdKey];
 					var recIdFld = builder
-						.Property<string>("rec_id")
+						.Property("rec_id")
 						.HasColumnName(colName);
 					string colDataType = m_pConfig[sDataTypeKey];
 					// With a datatype given, rec_id gets an int converter and is generated on add;
@@ -149,7 +149,7 @@ namespace TracerPlus_DotNetCore.TPCore
 				if (m_pConfig[sFieldKey] != null)
 				{
 					builder
-						.Property<string>("rec_id")
+						.Property("rec_id")
 						.HasColumnName(m_pConfig[sFieldKey]);
 				}
 
@@ -157,17 +157,17 @@ namespace TracerPlus_DotNetCore.TPCore
 				if (m_pConfig[sFieldKey] != null)
 				{
 					builder
-						.Property<string>("key_id")
+						.Property("key_id")
 						.HasColumnName(m_pConfig[sFieldKey]);
 				}
 
 				sFieldKey = sFieldsBaseKey + string.Format(":{0}:field_index:Name", idx);
 				if (m_pConfig[sFieldKey] != null)
 				{
-					// field_index is typed int and blob byte[]; the configured columns must hold
-					// those types for reads to succeed.
+					// Each property keeps the type of its model member; only the column name is
+					// taken from config.
 					builder
-						.Property<int>("field_index")
+						.Property("field_index")
 						.HasColumnName(m_pConfig[sFieldKey]);
 				}
 
@@ -175,7 +175,7 @@ namespace TracerPlus_DotNetCore.TPCore
 				if (m_pConfig[sFieldKey] != null)
 				{
 					builder
-						.Property<byte[]>("blob")
+						.Property("blob")
 						.HasColumnName(m_pConfig[sFieldKey]);
 				}
 			}
@@ -222,7 +222,7 @@ namespace TracerPlus_DotNetCore.TPCore
 				if (m_pConfig[sFieldKey] != null)
 				{
 					builder
-						.Property<string>("rec_id")
+						.Property("rec_id")
 						.HasColumnName(m_pConfig[sFieldKey]);
 				}
 

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace TPCore_Wrapper
+{
+    public partial class App : Application
+    {
+    }
+}
