@@ -1,0 +1,208 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Microsoft.Data.Sqlite;
+using Xunit;
+
+namespace TracerPlus_DotNetCore.Tests
+{
+    /// <summary>
+    /// ImportData (tab-delimited session and drop-down files from the import folder) and
+    /// ExportData (a session written to the export folder in one of six formats).
+    /// </summary>
+    public class ImportExportTests
+    {
+        static Engine EngineWith(params string[] aItemQty)
+        {
+            Engine engine = new Engine();
+            engine.Post("/DBInit", DataTests.DBINIT);
+            for (int i = 0; i < aItemQty.Length; i += 2)
+            {
+                engine.Post("/Post", DataTests.PostJson(aItemQty[i], aItemQty[i + 1]));
+            }
+            return engine;
+        }
+
+        static List<string> Rows(Engine engine, string sSql)
+        {
+            var aRows = new List<string>();
+            using (var conn = new SqliteConnection("Data Source=" + Path.Combine(engine.DataPath, "TracerPlus.db") + ";Pooling=False"))
+            {
+                conn.Open();
+                var cmd = conn.CreateCommand();
+                cmd.CommandText = sSql;
+                using (var rdr = cmd.ExecuteReader())
+                {
+                    while (rdr.Read())
+                    {
+                        aRows.Add(string.Join("|", Enumerable.Range(0, rdr.FieldCount).Select(i => rdr.IsDBNull(i) ? "" : rdr.GetValue(i).ToString())));
+                    }
+                }
+            }
+            return aRows;
+        }
+
+        static string ImportFile(Engine engine, string sName, string sText)
+        {
+            string sPath = Path.Combine(engine.ProjectPath, "ForImport", sName);
+            Directory.CreateDirectory(Path.GetDirectoryName(sPath));
+            File.WriteAllText(sPath, sText);
+            return sPath;
+        }
+
+        static string ImportJson(int nSession, int nField, bool bAuto, bool bArchive, bool bRegistered)
+        {
+            return "[{\"importdata\":{\"sessionindex\":" + nSession + ",\"fieldindex\":" + nField + ",\"autoimport\":\"" + bAuto.ToString().ToLower()
+                + "\",\"archive\":\"" + bArchive.ToString().ToLower() + "\",\"registered\":" + bRegistered.ToString().ToLower() + "}}]";
+        }
+
+        static string ExportJson(string sFormat, string sOptions = "", string sWhere = "", string sDisplay1 = "Item")
+        {
+            return "[{\"exportdata\":{\"sessionindex\":0,\"fileformat\":\"" + sFormat + "\",\"registered\":true" + sOptions + "}},"
+                + "{\"fields\":[{\"name\":\"rec_id\",\"displayname\":\"Id\",\"width\":5},{\"name\":\"Field1\",\"displayname\":\"" + sDisplay1 + "\",\"width\":8},"
+                + "{\"name\":\"Field2\",\"displayname\":\"Qty\",\"width\":4}]},{\"where\":[" + sWhere + "],\"type\":0}]";
+        }
+
+        static string Exported(Engine engine, string sName)
+        {
+            return File.ReadAllText(Path.Combine(engine.ProjectPath, "Exported", sName));
+        }
+
+        [Fact]
+        public void Import_SessionFile_ReplacesTheSessionRowsWithTheFileRows()
+        {
+            using (Engine engine = EngineWith("old", "1"))
+            {
+                string sFile = ImportFile(engine, "Session1.txt", "pear\t4\nplum\t5\n");
+
+                Assert.Equal("{\"filename\":\"Session1.txt\"}", engine.Post("/ImportData", ImportJson(0, -1, false, false, true)));
+                Assert.Equal(new[] { "pear|4", "plum|5" }, Rows(engine, "SELECT Field1, Field2 FROM Session1 ORDER BY rec_id"));
+                Assert.True(File.Exists(sFile));
+            }
+        }
+
+        [Fact]
+        public void Import_Unregistered_TakesFiveRows_AndArchiveDeletesTheFile()
+        {
+            using (Engine engine = EngineWith())
+            {
+                string sFile = ImportFile(engine, "Session1.txt", string.Concat(Enumerable.Range(1, 7).Select(i => "item" + i + "\t" + i + "\n")));
+
+                engine.Post("/ImportData", ImportJson(0, -1, false, true, false));
+
+                Assert.Equal(5, Rows(engine, "SELECT Field1 FROM Session1").Count);
+                Assert.False(File.Exists(sFile));
+            }
+        }
+
+        [Fact]
+        public void Import_DropDownFile_ReplacesOnlyThatFieldsItems_ColumnsDisplayFilterDb()
+        {
+            using (Engine engine = EngineWith())
+            {
+                ImportFile(engine, "Session1_DD1.txt", "Keep\tk\tK\n");
+                engine.Post("/ImportData", ImportJson(0, 0, false, false, true));
+                ImportFile(engine, "Session1_DD2.txt", "Old\to\tO\n");
+                engine.Post("/ImportData", ImportJson(0, 1, false, false, true));
+                ImportFile(engine, "Session1_DD2.txt", "Red\tr\tRED\nBlue\tb\tBLUE\n");
+
+                Assert.Equal("{\"filename\":\"Session1_DD2.txt\"}", engine.Post("/ImportData", ImportJson(0, 1, false, false, true)));
+                Assert.Equal(new[] { "0|Keep|k|K", "1|Red|r|RED", "1|Blue|b|BLUE" },
+                    Rows(engine, "SELECT FieldIndex, DisplayValue, FilterValue, DBValue FROM Session1_DD ORDER BY rec_id"));
+            }
+        }
+
+        [Theory]
+        [InlineData(-1, false, "Session2.txt")]
+        [InlineData(-1, true, "Session2_Auto.txt")]
+        [InlineData(2, false, "Session2_DD3.txt")]
+        [InlineData(2, true, "Session2_DD3_Auto.txt")]
+        public void Import_FileNameIsOneBased_WithDropDownAndAutoSuffixes(int nField, bool bAuto, string sExpected)
+        {
+            using (Engine engine = EngineWith())
+            {
+                ImportFile(engine, sExpected, "a\tb\tc\n");
+                Assert.Equal("{\"filename\":\"" + sExpected + "\"}", engine.Post("/ImportData", ImportJson(1, nField, bAuto, false, true)));
+            }
+        }
+
+        [Fact]
+        public void Import_NoFile_AnswersEmptyAndKeepsTheRows()
+        {
+            using (Engine engine = EngineWith("apple", "3"))
+            {
+                Assert.Equal("", engine.Post("/ImportData", ImportJson(0, -1, false, true, true)));
+                Assert.Equal(new[] { "apple" }, Rows(engine, "SELECT Field1 FROM Session1"));
+            }
+        }
+
+        [Fact]
+        public void Export_Tab_WritesHeaderAndRowsToTheExportFolder()
+        {
+            using (Engine engine = EngineWith("apple", "3", "pear", "10"))
+            {
+                Assert.Equal("{\"filename\":\"Session1.txt\"}", engine.Post("/ExportData", ExportJson("Tab", ",\"fieldnamesinheader\":true")));
+                Assert.Equal("Field1\tField2\r\napple\t3\r\npear\t10\r\n", Exported(engine, "Session1.txt"));
+                Assert.Equal(2, Rows(engine, "SELECT Field1 FROM Session1").Count);
+            }
+        }
+
+        [Theory]
+        [InlineData("Comma", ",\"wrapinquotes\":true", "Session1.txt", "\"apple\",\"3\"\r\n")]
+        [InlineData("CommaNoQuotes", "", "Session1.txt", "apple,3\r\n")]
+        [InlineData("FixedWidth", "", "Session1.txt", "apple   3  \r\n")]
+        [InlineData("Xml", "", "Session1.xml", "<Record><Item>apple</Item><Qty>3</Qty></Record>")]
+        [InlineData("Html", "", "Session1.html", "<td bgcolor=\"#FFFFFF\">apple</td>")]
+        public void Export_EachFormatWritesItsOwnLayout(string sFormat, string sOptions, string sFile, string sExpected)
+        {
+            using (Engine engine = EngineWith("apple", "3"))
+            {
+                Assert.Equal("{\"filename\":\"" + sFile + "\"}", engine.Post("/ExportData", ExportJson(sFormat, sOptions)));
+                Assert.Contains(sExpected, Exported(engine, sFile).Replace("\n", "\r\n").Replace("\r\r", "\r"));
+            }
+        }
+
+        [Fact]
+        public void Export_DeleteAfterExport_RespectingTheFilter_DeletesOnlyTheExportedRows()
+        {
+            using (Engine engine = EngineWith("apple", "3", "pear", "10"))
+            {
+                engine.Post("/ExportData", ExportJson("CommaNoQuotes", ",\"deleteafterexport\":true,\"respectfilterfordelete\":true", DataTests.Where("Field1", 0, "apple")));
+
+                Assert.Equal("apple,3\r\n", Exported(engine, "Session1.txt"));
+                Assert.Equal(new[] { "pear" }, Rows(engine, "SELECT Field1 FROM Session1"));
+            }
+        }
+
+        [Fact]
+        public void Export_Unregistered_WritesFiveRows()
+        {
+            using (Engine engine = EngineWith("a", "1", "b", "2", "c", "3", "d", "4", "e", "5", "f", "6", "g", "7"))
+            {
+                engine.Post("/ExportData", ExportJson("CommaNoQuotes").Replace("\"registered\":true", "\"registered\":false"));
+                Assert.Equal("a,1\r\nb,2\r\nc,3\r\nd,4\r\ne,5\r\n", Exported(engine, "Session1.txt"));
+            }
+        }
+
+        [Fact]
+        public void Export_NoMatchingRows_AnswersEmptyAndWritesNoFile()
+        {
+            using (Engine engine = EngineWith("apple", "3"))
+            {
+                Assert.Equal("", engine.Post("/ExportData", ExportJson("Tab", "", DataTests.Where("Field1", 0, "none"))));
+                Assert.False(File.Exists(Path.Combine(engine.ProjectPath, "Exported", "Session1.txt")));
+            }
+        }
+
+        [Fact]
+        public void Export_FailedWrite_AnswersEmptyAndDeletesNothing()
+        {
+            using (Engine engine = EngineWith("apple", "3"))
+            {
+                // A display name with a space is not a valid XML element name, so the XML write fails.
+                Assert.Equal("", engine.Post("/ExportData", ExportJson("Xml", ",\"deleteafterexport\":true", "", "Item Name")));
+                Assert.Equal(new[] { "apple" }, Rows(engine, "SELECT Field1 FROM Session1"));
+            }
+        }
+    }
+}
