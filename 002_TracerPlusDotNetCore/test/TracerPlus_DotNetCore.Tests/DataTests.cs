@@ -10,7 +10,7 @@ namespace TracerPlus_DotNetCore.Tests
     /// </summary>
     public class DataTests
     {
-        public const string DBINIT = "[{\"deviceinfo\":{\"device_id\":\"dev1\"}},{\"tpchosts\":[]},{\"system\":{\"mode\":\"x\",\"systempath\":\"/sys\"}},"
+        public const string DBINIT = "[{\"deviceinfo\":{\"device_id\":\"dev1\"}},{\"tpchosts\":[]},{\"system\":{\"mode\":\"x\",\"systempath\":\"/system\"}},"
             + "{\"sessions\":[{\"session\":[{\"sessionindex\":0},{\"tpclive\":{\"enabled\":\"false\",\"hostid\":\"0\",\"profileid\":\"0\"}},"
             + "{\"fields\":[{\"name\":\"Item\",\"index\":0,\"fieldtype\":\"Text\",\"datatype\":\"General\"},{\"name\":\"Qty\",\"index\":1,\"fieldtype\":\"Text\",\"datatype\":\"Number\"}]}]}]}]";
 
@@ -53,8 +53,8 @@ namespace TracerPlus_DotNetCore.Tests
         {
             using (Engine engine = new Engine())
             {
-                Directory.CreateDirectory(Path.Combine(engine.ProjectPath, "sys"));
-                File.WriteAllText(Path.Combine(engine.ProjectPath, "sys", "users.tac"),
+                Directory.CreateDirectory(Path.Combine(engine.ProjectPath, "system"));
+                File.WriteAllText(Path.Combine(engine.ProjectPath, "system", "users.tac"),
                     "<users><user name=\"alice\" password=\"pw1\" sessionmask=\"1,2\"/><user name=\"bob\" password=\"pw2\" sessionmask=\"1\"/></users>");
                 engine.Post("/DBInit", DBINIT);
 
