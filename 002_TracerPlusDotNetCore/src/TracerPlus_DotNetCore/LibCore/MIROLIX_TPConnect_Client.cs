@@ -496,17 +496,19 @@ namespace MIROLIX.TracerPlus.Connect.Core
 
         /// <summary>
         /// Writes the host's records into the local session table, applying the update type of
-        /// the data request that announced them. Drop down tables are not kept locally.
+        /// the data request that announced them. The session and table type are taken from that
+        /// request, as a received data records message does not keep its own. Drop down tables
+        /// are not kept locally.
         /// </summary>
         private bool _writeSessionRecords(TPC_Msg_DataRecords pRecords, TPC_Msg_DataRequest pProcess)
         {
             bool bWritten = true;
-            if (pRecords.TPDataTableType != eTPC_TPDataTableType.Session)
+            if (pProcess == null || pProcess.TPDataTableType != eTPC_TPDataTableType.Session)
             {
                 return true;
             }
-            int nSessionIndex = pRecords.SessionIndex;
-            eMIROLIX_SyncUpdateType eUpdateType = pProcess != null ? pProcess.SyncUpdateType : eMIROLIX_SyncUpdateType.Append;
+            int nSessionIndex = pProcess.SessionIndex;
+            eMIROLIX_SyncUpdateType eUpdateType = pProcess.SyncUpdateType;
             bool bUseKeys = pRecords.UpdateFields.Count > 0
                             && eUpdateType != eMIROLIX_SyncUpdateType.Append
                             && eUpdateType != eMIROLIX_SyncUpdateType.Overwrite;
@@ -516,8 +518,7 @@ namespace MIROLIX.TracerPlus.Connect.Core
             {
                 try
                 {
-                    // Moves signature and image values out of the row into blob models.
-                    List<Blob> aBlobs = TPContext_Helper.getSessionBlobs(nSessionIndex, pRow) ?? new List<Blob>();
+                    List<Blob> aBlobs = _extractBlobs(nSessionIndex, pRow);
                     if (bUseKeys)
                     {
                         string sWhere = TPContext_Helper.getWhereClause(pRecords.UpdateFields, pRow, nSessionIndex, 0, m_pDbContext, true);
@@ -768,6 +769,32 @@ namespace MIROLIX.TracerPlus.Connect.Core
                 eDataType = eMIROLIX_ColExtendedProps_TPDataTypes.Image;
             }
             return eDataType;
+        }
+
+        /// <summary>
+        /// Moves the signature and image values of a received row into blob models keyed by their
+        /// field index, leaving the placeholder the session table holds for a blob field.
+        /// </summary>
+        private static List<Blob> _extractBlobs(int nSessionIndex, DataRow pRow)
+        {
+            List<Blob> aBlobs = new List<Blob>();
+            foreach (DataColumn pCol in pRow.Table.Columns)
+            {
+                if (pCol.ExtendedProperties.Contains(MIROLIX_Data_Constants.COL_EXTENDEDPROP_DATATYPE)
+                    && (eMIROLIX_ColExtendedProps_TPDataTypes)pCol.ExtendedProperties[MIROLIX_Data_Constants.COL_EXTENDEDPROP_DATATYPE] != eMIROLIX_ColExtendedProps_TPDataTypes.Text)
+                {
+                    string sValue = pRow[pCol] as string;
+                    if (!string.IsNullOrEmpty(sValue))
+                    {
+                        Blob pBlob = TPContext_Helper.getModelForBlob(nSessionIndex);
+                        pBlob.blob = sValue;
+                        pBlob.field_index = pCol.ExtendedProperties[MIROLIX_Data_Constants.COL_EXTENDEDPROP_FIELDINDEX].ToString();
+                        aBlobs.Add(pBlob);
+                    }
+                    pRow[pCol] = string.IsNullOrEmpty(sValue) ? "[*blob*]" : "[*BLOB*]";
+                }
+            }
+            return aBlobs;
         }
 
         /// <summary>
