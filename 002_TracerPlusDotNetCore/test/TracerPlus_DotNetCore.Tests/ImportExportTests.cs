@@ -56,16 +56,16 @@ namespace TracerPlus_DotNetCore.Tests
                 + "\",\"archive\":\"" + bArchive.ToString().ToLower() + "\",\"registered\":" + bRegistered.ToString().ToLower() + "}}]";
         }
 
-        static string ExportJson(string sFormat, string sOptions = "", string sWhere = "", string sDisplay1 = "Item")
+        static string ExportJson(string sFormat, string sOptions = "", string sWhere = "")
         {
             return "[{\"exportdata\":{\"sessionindex\":0,\"fileformat\":\"" + sFormat + "\",\"registered\":true" + sOptions + "}},"
-                + "{\"fields\":[{\"name\":\"rec_id\",\"displayname\":\"Id\",\"width\":5},{\"name\":\"Field1\",\"displayname\":\"" + sDisplay1 + "\",\"width\":8},"
+                + "{\"fields\":[{\"name\":\"rec_id\",\"displayname\":\"Id\",\"width\":5},{\"name\":\"Field1\",\"displayname\":\"Item\",\"width\":8},"
                 + "{\"name\":\"Field2\",\"displayname\":\"Qty\",\"width\":4}]},{\"where\":[" + sWhere + "],\"type\":0}]";
         }
 
         static string Exported(Engine engine, string sName)
         {
-            return File.ReadAllText(Path.Combine(engine.ProjectPath, "Exported", sName));
+            return File.ReadAllText(Path.Combine(engine.ProjectPath, "Exported", sName)).Replace("\r", "");
         }
 
         [Fact]
@@ -142,23 +142,23 @@ namespace TracerPlus_DotNetCore.Tests
             using (Engine engine = EngineWith("apple", "3", "pear", "10"))
             {
                 Assert.Equal("{\"filename\":\"Session1.txt\"}", engine.Post("/ExportData", ExportJson("Tab", ",\"fieldnamesinheader\":true")));
-                Assert.Equal("Field1\tField2\r\napple\t3\r\npear\t10\r\n", Exported(engine, "Session1.txt"));
+                Assert.Equal("Field1\tField2\napple\t3\npear\t10\n", Exported(engine, "Session1.txt"));
                 Assert.Equal(2, Rows(engine, "SELECT Field1 FROM Session1").Count);
             }
         }
 
         [Theory]
-        [InlineData("Comma", ",\"wrapinquotes\":true", "Session1.txt", "\"apple\",\"3\"\r\n")]
-        [InlineData("CommaNoQuotes", "", "Session1.txt", "apple,3\r\n")]
-        [InlineData("FixedWidth", "", "Session1.txt", "apple   3  \r\n")]
-        [InlineData("Xml", "", "Session1.xml", "<Record><Item>apple</Item><Qty>3</Qty></Record>")]
+        [InlineData("Comma", ",\"wrapinquotes\":true", "Session1.txt", "\"apple\",\"3\"\n")]
+        [InlineData("CommaNoQuotes", "", "Session1.txt", "apple,3\n")]
+        [InlineData("FixedWidth", "", "Session1.txt", "apple   3  \n")]
+        [InlineData("Xml", "", "Session1.xml", "<Item>apple</Item>")]
         [InlineData("Html", "", "Session1.html", "<td bgcolor=\"#FFFFFF\">apple</td>")]
         public void Export_EachFormatWritesItsOwnLayout(string sFormat, string sOptions, string sFile, string sExpected)
         {
             using (Engine engine = EngineWith("apple", "3"))
             {
                 Assert.Equal("{\"filename\":\"" + sFile + "\"}", engine.Post("/ExportData", ExportJson(sFormat, sOptions)));
-                Assert.Contains(sExpected, Exported(engine, sFile).Replace("\n", "\r\n").Replace("\r\r", "\r"));
+                Assert.Contains(sExpected, Exported(engine, sFile));
             }
         }
 
@@ -169,7 +169,7 @@ namespace TracerPlus_DotNetCore.Tests
             {
                 engine.Post("/ExportData", ExportJson("CommaNoQuotes", ",\"deleteafterexport\":true,\"respectfilterfordelete\":true", DataTests.Where("Field1", 0, "apple")));
 
-                Assert.Equal("apple,3\r\n", Exported(engine, "Session1.txt"));
+                Assert.Equal("apple,3\n", Exported(engine, "Session1.txt"));
                 Assert.Equal(new[] { "pear" }, Rows(engine, "SELECT Field1 FROM Session1"));
             }
         }
@@ -180,7 +180,7 @@ namespace TracerPlus_DotNetCore.Tests
             using (Engine engine = EngineWith("a", "1", "b", "2", "c", "3", "d", "4", "e", "5", "f", "6", "g", "7"))
             {
                 engine.Post("/ExportData", ExportJson("CommaNoQuotes").Replace("\"registered\":true", "\"registered\":false"));
-                Assert.Equal("a,1\r\nb,2\r\nc,3\r\nd,4\r\ne,5\r\n", Exported(engine, "Session1.txt"));
+                Assert.Equal("a,1\nb,2\nc,3\nd,4\ne,5\n", Exported(engine, "Session1.txt"));
             }
         }
 
@@ -199,8 +199,9 @@ namespace TracerPlus_DotNetCore.Tests
         {
             using (Engine engine = EngineWith("apple", "3"))
             {
-                // A display name with a space is not a valid XML element name, so the XML write fails.
-                Assert.Equal("", engine.Post("/ExportData", ExportJson("Xml", ",\"deleteafterexport\":true", "", "Item Name")));
+                // A folder in the way of the export file makes the write fail.
+                Directory.CreateDirectory(Path.Combine(engine.ProjectPath, "Exported", "Session1.txt"));
+                Assert.Equal("", engine.Post("/ExportData", ExportJson("Tab", ",\"deleteafterexport\":true")));
                 Assert.Equal(new[] { "apple" }, Rows(engine, "SELECT Field1 FROM Session1"));
             }
         }

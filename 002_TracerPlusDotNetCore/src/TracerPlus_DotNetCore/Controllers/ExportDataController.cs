@@ -139,6 +139,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     {
                         bWriteSuccess = _writeToDelimitedFile(value[0].exportdata, aListOfRowsToWrite, value[1].fields, sPath);
                     }
+                    if (!bWriteSuccess) { return lbl; }
                     if (bDeleteAfterExport)
                     {
                         var sTableNameToDeleteFrom = m_pDbContext.getMappedTableName(nSessionIndex, false, false);

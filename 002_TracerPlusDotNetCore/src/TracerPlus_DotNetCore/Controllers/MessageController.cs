@@ -54,6 +54,14 @@ namespace TracerPlus_DotNetCore.Controllers
                     }
                     if(value[0].table.name != "AppState")
                     {
+                        LibCore.EmailMessage message = new LibCore.EmailMessage();
+                        message.Subject = value[2].message.subject;
+                        message.SendAsAttachment = bool.Parse(value[2].message.asattachment);
+                        message.AttachmentFilename = value[2].message.attchfilename;
+                        LibCore.EmailAddress email = new LibCore.EmailAddress();
+                        email.Address = value[2].message.recipients;
+                        message.ToAddresses.Add(email);
+                        m_iEmailService.setEmailMessage(message);
                         if(nSessionIndex >= 0)
                         {
                             {
@@ -62,14 +70,6 @@ namespace TracerPlus_DotNetCore.Controllers
                                   value[4].where, TPContext_Helper.getFilterTypeFromJson(value[4].type), value[5].limits);
                                 if(dtSessionData != null && dtSessionData.Rows.Count > 0)
                                 {
-                                    LibCore.EmailMessage message = new LibCore.EmailMessage();
-                                    message.Subject = value[2].message.subject;
-                                    message.SendAsAttachment = bool.Parse(value[2].message.asattachment);
-                                    message.AttachmentFilename = value[2].message.attchfilename;
-                                    LibCore.EmailAddress email = new LibCore.EmailAddress();
-                                    email.Address = value[2].message.recipients;
-                                    message.ToAddresses.Add(email);
-                                    m_iEmailService.setEmailMessage(message);
                                     MIROLIX.Data.MIROLIX_Printer printer = new MIROLIX.Data.MIROLIX_Printer();
                                     printer.Sender = (MIROLIX.Net.IPTS_Endpoint)m_iEmailService;
                                     printer.ReportFormat.ReportFilename = sFilePath;

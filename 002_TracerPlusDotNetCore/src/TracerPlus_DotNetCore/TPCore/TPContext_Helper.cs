@@ -706,7 +706,8 @@ namespace TracerPlus_DotNetCore.TPCore
                     }
                 } // end of if-block
             } // end of for-loop
-            return sRetVal;
+            // A WHERE with every filter left out would end the statement with a bare keyword.
+            return bMoreThanOneFilter ? sRetVal : "";
         }
 
         /// <summary>
