@@ -1,5 +1,7 @@
 using System.IO;
 using Microsoft.Data.Sqlite;
+using System.Net.Http;
+using System.Text;
 using Xunit;
 
 namespace TracerPlus_DotNetCore.Tests
@@ -26,6 +28,49 @@ namespace TracerPlus_DotNetCore.Tests
                     cmd.CommandText = "SELECT COUNT(*) FROM sqlite_master WHERE type='table' AND name IN ('AppState','Registration')";
                     Assert.Equal(2L, (long)cmd.ExecuteScalar());
                 }
+            }
+        }
+
+        [Fact]
+        public void Version_AnswersTheEnginesVersionOrBuild()
+        {
+            using (Engine engine = new Engine())
+            {
+                string sVersion = typeof(Startup).Assembly.GetName().Version.ToString();
+                Assert.Equal(sVersion, engine.Get("/Version"));
+                Assert.Equal(sVersion.Split('.')[3], engine.Get("/Version?type=build"));
+            }
+        }
+
+        [Fact]
+        public void SmallEndpoints_Beep_Rfid_Values_AndOptions()
+        {
+            using (Engine engine = new Engine())
+            {
+                Assert.Equal("", engine.Get("/Notification/Beep?count=2"));
+                Assert.Equal("", engine.Post("/Post/rfid", "{\"epc\":\"E2001\",\"antenna\":\"1\"}"));
+                Assert.Equal("[\"value1\",\"value2\"]", engine.Get("/api/values"));
+                string sOptions = engine.Client.SendAsync(new HttpRequestMessage(HttpMethod.Options, "/Select")).Result.Content.ReadAsStringAsync().Result;
+                Assert.Contains("\"result\":true", sOptions);
+            }
+        }
+
+        [Theory]
+        [InlineData("Login")]
+        [InlineData("Post")]
+        [InlineData("Update")]
+        [InlineData("Delete")]
+        [InlineData("Print")]
+        [InlineData("Message")]
+        [InlineData("ProjectFile")]
+        [InlineData("Registration")]
+        [InlineData("ImportData")]
+        [InlineData("ExportData")]
+        public void IndexPage_IsServedForEachController(string sController)
+        {
+            using (Engine engine = new Engine())
+            {
+                Assert.Contains("<h1>" + sController + "</h1>", engine.Get("/" + sController));
             }
         }
     }
