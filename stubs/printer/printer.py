@@ -1,8 +1,8 @@
 #!/usr/bin/env python3
 # Stand-in for a network printer (a device): a TCP listener on 127.0.0.1 that writes the bytes of
 # each connection, as the engine's Print sends them, to a file of its own in the given folder
-# (print-1.txt, print-2.txt, ...). A file appears under its name only once its connection has
-# closed.
+# (print-N.txt, N the first free number). A file appears under its name only once its connection
+# has closed.
 # Start: python3 stubs/printer/printer.py PORT FOLDER
 import os
 import socketserver
@@ -13,9 +13,12 @@ import threading
 class Job(socketserver.StreamRequestHandler):
     def handle(self):
         folder = self.server.folder
-        with self.server.lock:
-            self.server.count += 1
-            path = os.path.join(folder, "print-%d.txt" % self.server.count)
+        with self.server.lock:  # the first free number; the .part file reserves it
+            n = 1
+            while os.path.exists(os.path.join(folder, "print-%d.txt" % n)) or os.path.exists(os.path.join(folder, "print-%d.txt.part" % n)):
+                n += 1
+            path = os.path.join(folder, "print-%d.txt" % n)
+            open(path + ".part", "wb").close()
         with open(path + ".part", "wb") as out:
             while True:
                 data = self.request.recv(65536)
@@ -34,7 +37,6 @@ def main():
     server = socketserver.ThreadingTCPServer(("127.0.0.1", port), Job)
     server.daemon_threads = True
     server.folder = folder
-    server.count = len([n for n in os.listdir(folder) if n.startswith("print-") and n.endswith(".txt")])
     server.lock = threading.Lock()
     print("printer listening on 127.0.0.1:%d, writing to %s" % (port, folder), flush=True)
     server.serve_forever()

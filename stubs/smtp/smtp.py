@@ -2,7 +2,7 @@
 # Stand-in for a mail (SMTP) server: listens on 127.0.0.1 with TLS from the first byte (as the
 # engine's EmailService connects), speaks EHLO/HELO, AUTH PLAIN and AUTH LOGIN (checked against the
 # user and password given), MAIL, RCPT, DATA, RSET, NOOP and QUIT, and writes each accepted message
-# as it came (headers and body) to mail-1.eml, mail-2.eml, ... in the given folder.
+# as it came (headers and body) to mail-N.eml (N the first free number) in the given folder.
 # At start it makes a key and a self-signed certificate for localhost and 127.0.0.1 with openssl,
 # and trusts it on this machine: the PEM goes to /usr/local/share/ca-certificates/ and
 # update-ca-certificates adds it to /etc/ssl/certs (needs root; otherwise it says so and goes on).
@@ -90,13 +90,17 @@ class Session(socketserver.StreamRequestHandler):
             if line.rstrip(b"\r\n") == b".":
                 break
             lines.append(line[1:] if line.startswith(b"..") else line)
-        with self.server.lock:
-            self.server.count += 1
-            path = os.path.join(self.server.folder, "mail-%d.eml" % self.server.count)
+        folder = self.server.folder
+        with self.server.lock:  # the first free number; the .part file reserves it
+            n = 1
+            while os.path.exists(os.path.join(folder, "mail-%d.eml" % n)) or os.path.exists(os.path.join(folder, "mail-%d.eml.part" % n)):
+                n += 1
+            path = os.path.join(folder, "mail-%d.eml" % n)
+            open(path + ".part", "wb").close()
         with open(path + ".part", "wb") as out:
             out.write(b"".join(lines))
         os.replace(path + ".part", path)
-        self.reply("250 2.0.0 Ok: queued as mail-%d" % self.server.count)
+        self.reply("250 2.0.0 Ok: queued as mail-%d" % n)
 
     def handle(self):
         self.authenticated = False
@@ -168,7 +172,6 @@ def main():
     server = Server(("127.0.0.1", port), Session)
     server.context = context
     server.folder, server.user, server.password = folder, sys.argv[3], sys.argv[4]
-    server.count = len([n for n in os.listdir(folder) if n.startswith("mail-") and n.endswith(".eml")])
     server.lock = threading.Lock()
     print("smtp listening on 127.0.0.1:%d (TLS), writing to %s" % (port, folder), flush=True)
     server.serve_forever()
