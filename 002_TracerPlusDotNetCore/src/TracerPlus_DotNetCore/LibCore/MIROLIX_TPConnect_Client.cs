@@ -518,7 +518,7 @@ namespace MIROLIX.TracerPlus.Connect.Core
             {
                 try
                 {
-                    List<Blob> aBlobs = _extractBlobs(nSessionIndex, pRow);
+                    List<Blob> aBlobs = TPContext_Helper.getSessionBlobs(nSessionIndex, pRow);
                     if (bUseKeys)
                     {
                         string sWhere = TPContext_Helper.getWhereClause(pRecords.UpdateFields, pRow, nSessionIndex, 0, m_pDbContext, true);
@@ -769,32 +769,6 @@ namespace MIROLIX.TracerPlus.Connect.Core
                 eDataType = eMIROLIX_ColExtendedProps_TPDataTypes.Image;
             }
             return eDataType;
-        }
-
-        /// <summary>
-        /// Moves the signature and image values of a received row into blob models keyed by their
-        /// field index, leaving the placeholder the session table holds for a blob field.
-        /// </summary>
-        private static List<Blob> _extractBlobs(int nSessionIndex, DataRow pRow)
-        {
-            List<Blob> aBlobs = new List<Blob>();
-            foreach (DataColumn pCol in pRow.Table.Columns)
-            {
-                if (pCol.ExtendedProperties.Contains(MIROLIX_Data_Constants.COL_EXTENDEDPROP_DATATYPE)
-                    && (eMIROLIX_ColExtendedProps_TPDataTypes)pCol.ExtendedProperties[MIROLIX_Data_Constants.COL_EXTENDEDPROP_DATATYPE] != eMIROLIX_ColExtendedProps_TPDataTypes.Text)
-                {
-                    string sValue = pRow[pCol] as string;
-                    if (!string.IsNullOrEmpty(sValue))
-                    {
-                        Blob pBlob = TPContext_Helper.getModelForBlob(nSessionIndex);
-                        pBlob.blob = sValue;
-                        pBlob.field_index = pCol.ExtendedProperties[MIROLIX_Data_Constants.COL_EXTENDEDPROP_FIELDINDEX].ToString();
-                        aBlobs.Add(pBlob);
-                    }
-                    pRow[pCol] = string.IsNullOrEmpty(sValue) ? "[*blob*]" : "[*BLOB*]";
-                }
-            }
-            return aBlobs;
         }
 
         /// <summary>

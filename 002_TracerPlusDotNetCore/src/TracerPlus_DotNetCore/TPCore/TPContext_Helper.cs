@@ -443,7 +443,7 @@ namespace TracerPlus_DotNetCore.TPCore
                         if( !string.IsNullOrEmpty(sValue) )
                         {
                             pModel.blob            = sValue;
-                            pModel.field_index     = pCol.Ordinal.ToString();
+                            pModel.field_index     = pCol.ExtendedProperties[(string)"fieldindex"].ToString();
                             lstRetVal.Add(pModel);
 
                             // replace content of blob data with a text description in original prop
