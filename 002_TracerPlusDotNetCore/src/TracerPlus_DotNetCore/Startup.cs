@@ -115,7 +115,8 @@ namespace TracerPlus_DotNetCore
             // "D:\data" gives "Filename=D:\data\TracerPlusCore.db".
             if (!String.IsNullOrEmpty(databasepath))
             {
-                // override default app database path
+                // override default app database path, creating its folder when it is not there yet
+                Directory.CreateDirectory(databasepath);
                 sCoreDbConnString = "Filename=" + Path.Combine(databasepath, "TracerPlusCore.db"); ;
                 if (!userdefineddb)
                 {

@@ -200,6 +200,8 @@ namespace TracerPlus_DotNetCore.Tests
             {
                 Assert.Equal("-1", engine.Post("/Post", PostJson("x", "1").Replace("\"sessionindex\":0", "\"sessionindex\":40")));
                 Assert.DoesNotContain("rowset", engine.Post("/Select", ""));
+                // Qty is a Number field: a filter on it with no number fails the Delete instead of widening it.
+                Assert.Equal("-1", engine.Post("/Delete", "[{\"table\":{\"sessionindex\":0,\"name\":\"Session1\"}},{},{\"where\":[" + Where("Field2", 1, "lots", ">") + "],\"type\":0}]"));
                 Assert.Equal("3", Count(engine, "", 0));
             }
         }

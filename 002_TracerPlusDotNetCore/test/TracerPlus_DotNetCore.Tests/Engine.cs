@@ -30,7 +30,6 @@ namespace TracerPlus_DotNetCore.Tests
             ProjectPath = Path.Combine(Root, "project");
             DataPath = Path.Combine(Root, "data");
             Directory.CreateDirectory(ProjectPath);
-            Directory.CreateDirectory(DataPath);
             string[] aArgs = new[] { "/projectpath=" + ProjectPath, "/databasepath=" + DataPath, "/Logging:Path=" + Root }
                 .Concat(aExtraArgs).ToArray();
             IConfiguration config = new ConfigurationBuilder()

@@ -50,15 +50,16 @@ namespace TracerPlus_DotNetCore.Tests
             return sPath;
         }
 
-        static string ImportJson(int nSession, int nField, bool bAuto, bool bArchive, bool bRegistered)
+        // The licence check always refuses, so requests say unregistered, as a caller does after getRegStatus.
+        static string ImportJson(int nSession, int nField, bool bAuto, bool bArchive)
         {
             return "[{\"importdata\":{\"sessionindex\":" + nSession + ",\"fieldindex\":" + nField + ",\"autoimport\":\"" + bAuto.ToString().ToLower()
-                + "\",\"archive\":\"" + bArchive.ToString().ToLower() + "\",\"registered\":" + bRegistered.ToString().ToLower() + "}}]";
+                + "\",\"archive\":\"" + bArchive.ToString().ToLower() + "\",\"registered\":false}}]";
         }
 
         static string ExportJson(string sFormat, string sOptions = "", string sWhere = "")
         {
-            return "[{\"exportdata\":{\"sessionindex\":0,\"fileformat\":\"" + sFormat + "\",\"registered\":true" + sOptions + "}},"
+            return "[{\"exportdata\":{\"sessionindex\":0,\"fileformat\":\"" + sFormat + "\",\"registered\":false" + sOptions + "}},"
                 + "{\"fields\":[{\"name\":\"rec_id\",\"displayname\":\"Id\",\"width\":5},{\"name\":\"Field1\",\"displayname\":\"Item\",\"width\":8},"
                 + "{\"name\":\"Field2\",\"displayname\":\"Qty\",\"width\":4}]},{\"where\":[" + sWhere + "],\"type\":0}]";
         }
@@ -75,7 +76,7 @@ namespace TracerPlus_DotNetCore.Tests
             {
                 string sFile = ImportFile(engine, "Session1.txt", "pear\t4\nplum\t5\n");
 
-                Assert.Equal("{\"filename\":\"Session1.txt\"}", engine.Post("/ImportData", ImportJson(0, -1, false, false, true)));
+                Assert.Equal("{\"filename\":\"Session1.txt\"}", engine.Post("/ImportData", ImportJson(0, -1, false, false)));
                 Assert.Equal(new[] { "pear|4", "plum|5" }, Rows(engine, "SELECT Field1, Field2 FROM Session1 ORDER BY rec_id"));
                 Assert.True(File.Exists(sFile));
             }
@@ -88,7 +89,7 @@ namespace TracerPlus_DotNetCore.Tests
             {
                 string sFile = ImportFile(engine, "Session1.txt", string.Concat(Enumerable.Range(1, 7).Select(i => "item" + i + "\t" + i + "\n")));
 
-                engine.Post("/ImportData", ImportJson(0, -1, false, true, false));
+                engine.Post("/ImportData", ImportJson(0, -1, false, true));
 
                 Assert.Equal(5, Rows(engine, "SELECT Field1 FROM Session1").Count);
                 Assert.False(File.Exists(sFile));
@@ -101,12 +102,12 @@ namespace TracerPlus_DotNetCore.Tests
             using (Engine engine = EngineWith())
             {
                 ImportFile(engine, "Session1_DD1.txt", "Keep\tk\tK\n");
-                engine.Post("/ImportData", ImportJson(0, 0, false, false, true));
+                engine.Post("/ImportData", ImportJson(0, 0, false, false));
                 ImportFile(engine, "Session1_DD2.txt", "Old\to\tO\n");
-                engine.Post("/ImportData", ImportJson(0, 1, false, false, true));
+                engine.Post("/ImportData", ImportJson(0, 1, false, false));
                 ImportFile(engine, "Session1_DD2.txt", "Red\tr\tRED\nBlue\tb\tBLUE\n");
 
-                Assert.Equal("{\"filename\":\"Session1_DD2.txt\"}", engine.Post("/ImportData", ImportJson(0, 1, false, false, true)));
+                Assert.Equal("{\"filename\":\"Session1_DD2.txt\"}", engine.Post("/ImportData", ImportJson(0, 1, false, false)));
                 Assert.Equal(new[] { "0|Keep|k|K", "1|Red|r|RED", "1|Blue|b|BLUE" },
                     Rows(engine, "SELECT FieldIndex, DisplayValue, FilterValue, DBValue FROM Session1_DD ORDER BY rec_id"));
             }
@@ -122,7 +123,7 @@ namespace TracerPlus_DotNetCore.Tests
             using (Engine engine = EngineWith())
             {
                 ImportFile(engine, sExpected, "a\tb\tc\n");
-                Assert.Equal("{\"filename\":\"" + sExpected + "\"}", engine.Post("/ImportData", ImportJson(1, nField, bAuto, false, true)));
+                Assert.Equal("{\"filename\":\"" + sExpected + "\"}", engine.Post("/ImportData", ImportJson(1, nField, bAuto, false)));
             }
         }
 
@@ -131,7 +132,7 @@ namespace TracerPlus_DotNetCore.Tests
         {
             using (Engine engine = EngineWith("apple", "3"))
             {
-                Assert.Equal("", engine.Post("/ImportData", ImportJson(0, -1, false, true, true)));
+                Assert.Equal("", engine.Post("/ImportData", ImportJson(0, -1, false, true)));
                 Assert.Equal(new[] { "apple" }, Rows(engine, "SELECT Field1 FROM Session1"));
             }
         }
@@ -179,7 +180,7 @@ namespace TracerPlus_DotNetCore.Tests
         {
             using (Engine engine = EngineWith("a", "1", "b", "2", "c", "3", "d", "4", "e", "5", "f", "6", "g", "7"))
             {
-                engine.Post("/ExportData", ExportJson("CommaNoQuotes").Replace("\"registered\":true", "\"registered\":false"));
+                engine.Post("/ExportData", ExportJson("CommaNoQuotes"));
                 Assert.Equal("a,1\nb,2\nc,3\nd,4\ne,5\n", Exported(engine, "Session1.txt"));
             }
         }

@@ -45,8 +45,6 @@ namespace TracerPlus_DotNetCore.Tests
                 TPContext_Helper.getWhereClause(new[] { Filter("Field2", 1, "5", ">=") }, 0, 0, null, true, pSession));
             Assert.Equal(" WHERE  CAST(Field2 AS FLOAT) IS NOT NULL ",
                 TPContext_Helper.getWhereClause(new[] { Filter("Field2", 1, "", "<>") }, 0, 0, null, true, pSession));
-            // A number field compared with text that is no number is left out.
-            Assert.Equal("", TPContext_Helper.getWhereClause(new[] { Filter("Field2", 1, "abc") }, 0, 0, null, true, pSession));
         }
 
         [Theory]

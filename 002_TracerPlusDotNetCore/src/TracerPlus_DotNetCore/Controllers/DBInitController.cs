@@ -61,6 +61,7 @@ namespace TracerPlus_DotNetCore.Controllers
 
 					m_pConfig.initFromJSON(value);
 					MIROLIX_TPDB db = new MIROLIX_TPDB(null, this.m_pDbContext, this.m_pConfig);
+					db.EventLogger = this.m_pEventLogger;
 
 					db.initUsers();
 

@@ -706,8 +706,7 @@ namespace TracerPlus_DotNetCore.TPCore
                     }
                 } // end of if-block
             } // end of for-loop
-            // A WHERE with every filter left out would end the statement with a bare keyword.
-            return bMoreThanOneFilter ? sRetVal : "";
+            return sRetVal;
         }
 
         /// <summary>

@@ -65,8 +65,8 @@ namespace TracerPlus_DotNetCore.TPCore
 						.Property("rec_id")
 						.HasColumnName(colName);
 					string colDataType = m_pConfig[sDataTypeKey];
-					// With a datatype given, rec_id gets an int converter and is generated on add;
-					// without one it stays a plain string column with no value generation.
+					// With a datatype given, rec_id gets a converter from int to that column type and
+					// is generated on add; without one it keeps its model type, the int key.
 					if (!string.IsNullOrEmpty(colDataType))
 					{
 						TPContext_Helper.addConverterToIntField(recIdFld, colDataType);
