@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Microsoft.Data.Sqlite;
 using Xunit;
 
@@ -57,10 +58,11 @@ namespace TracerPlus_DotNetCore.Tests
                 + "\",\"archive\":\"" + bArchive.ToString().ToLower() + "\",\"registered\":false}}]";
         }
 
-        static string ExportJson(string sFormat, string sOptions = "", string sWhere = "")
+        // A null format leaves fileformat out of the request.
+        static string ExportJson(string sFormat, string sOptions = "", string sWhere = "", string sItemName = "Item")
         {
-            return "[{\"exportdata\":{\"sessionindex\":0,\"fileformat\":\"" + sFormat + "\",\"registered\":false" + sOptions + "}},"
-                + "{\"fields\":[{\"name\":\"rec_id\",\"displayname\":\"Id\",\"width\":5},{\"name\":\"Field1\",\"displayname\":\"Item\",\"width\":8},"
+            return "[{\"exportdata\":{\"sessionindex\":0," + (sFormat == null ? "" : "\"fileformat\":\"" + sFormat + "\",") + "\"registered\":false" + sOptions + "}},"
+                + "{\"fields\":[{\"name\":\"rec_id\",\"displayname\":\"Id\",\"width\":5},{\"name\":\"Field1\",\"displayname\":\"" + sItemName + "\",\"width\":8},"
                 + "{\"name\":\"Field2\",\"displayname\":\"Qty\",\"width\":4}]},{\"where\":[" + sWhere + "],\"type\":0}]";
         }
 
@@ -128,6 +130,24 @@ namespace TracerPlus_DotNetCore.Tests
         }
 
         [Fact]
+        public void Import_FileThatFailsToParse_KeepsTheOldSessionAndDropDownRows()
+        {
+            using (Engine engine = EngineWith("apple", "3"))
+            {
+                ImportFile(engine, "Session1_DD1.txt", "Red\tr\tRED\n");
+                engine.Post("/ImportData", ImportJson(0, 0, false, false));
+                // A stray double quote makes the parser throw partway through the file.
+                ImportFile(engine, "Session1.txt", "pear\t4\n12\" ruler\t2\n");
+                ImportFile(engine, "Session1_DD1.txt", "Blue\tb\tBLUE\n12\" ruler\tr\tR\n");
+
+                Assert.Equal("", engine.Post("/ImportData", ImportJson(0, -1, false, false)));
+                Assert.Equal("", engine.Post("/ImportData", ImportJson(0, 0, false, false)));
+                Assert.Equal(new[] { "apple|3" }, Rows(engine, "SELECT Field1, Field2 FROM Session1"));
+                Assert.Equal(new[] { "Red" }, Rows(engine, "SELECT DisplayValue FROM Session1_DD"));
+            }
+        }
+
+        [Fact]
         public void Import_NoFile_AnswersEmptyAndKeepsTheRows()
         {
             using (Engine engine = EngineWith("apple", "3"))
@@ -160,6 +180,51 @@ namespace TracerPlus_DotNetCore.Tests
             {
                 Assert.Equal("{\"filename\":\"" + sFile + "\"}", engine.Post("/ExportData", ExportJson(sFormat, sOptions)));
                 Assert.Contains(sExpected, Exported(engine, sFile));
+            }
+        }
+
+        [Fact]
+        public void Export_NoFormat_WritesDelimitedWithTheRequestDelimiter()
+        {
+            using (Engine engine = EngineWith("apple", "3"))
+            {
+                Assert.Equal("{\"filename\":\"Session1.txt\"}", engine.Post("/ExportData", ExportJson(null, ",\"delimiter\":\"|\"")));
+                Assert.Equal("apple|3\n", Exported(engine, "Session1.txt"));
+            }
+        }
+
+        [Fact]
+        public void Export_Html_EncodesMarkupInValuesAndDisplayNames()
+        {
+            using (Engine engine = EngineWith("<b>pear</b>", "10"))
+            {
+                engine.Post("/ExportData", ExportJson("Html", "", "", "<i>Item</i>"));
+                string sHtml = Exported(engine, "Session1.html");
+                Assert.Contains("<td align=\"center\" bgcolor=\"#b0b0b0\">&lt;i&gt;Item&lt;/i&gt;</td>", sHtml);
+                Assert.Contains("<td bgcolor=\"#FFFFFF\">&lt;b&gt;pear&lt;/b&gt;</td>", sHtml);
+            }
+        }
+
+        [Fact]
+        public void Export_Xml_DisplayNameWithSpace_GivesWellFormedXml()
+        {
+            using (Engine engine = EngineWith("apple", "3"))
+            {
+                engine.Post("/ExportData", ExportJson("Xml", "", "", "Item Name"));
+                XElement pRecord = XDocument.Load(Path.Combine(engine.ProjectPath, "Exported", "Session1.xml")).Root.Element("Record");
+                Assert.Equal("apple", (string)pRecord.Element(System.Xml.XmlConvert.EncodeLocalName("Item Name")));
+                Assert.Equal("3", (string)pRecord.Element("Qty"));
+            }
+        }
+
+        [Fact]
+        public void Export_FilenameOutsideTheExportFolder_WritesNothingAndDeletesNothing()
+        {
+            using (Engine engine = EngineWith("apple", "3"))
+            {
+                Assert.Equal("", engine.Post("/ExportData", ExportJson("Tab", ",\"filename\":\"../x.txt\",\"deleteafterexport\":true")));
+                Assert.False(File.Exists(Path.Combine(engine.ProjectPath, "x.txt")));
+                Assert.Equal(new[] { "apple" }, Rows(engine, "SELECT Field1 FROM Session1"));
             }
         }
 

@@ -114,8 +114,40 @@ namespace TracerPlus_DotNetCore.Tests
             }
         }
 
+        /// <summary>A loopback port that nothing listens on.</summary>
+        static int ClosedPort()
+        {
+            TcpListener pProbe = new TcpListener(IPAddress.Loopback, 0);
+            pProbe.Start();
+            int nPort = ((IPEndPoint)pProbe.LocalEndpoint).Port;
+            pProbe.Stop();
+            return nPort;
+        }
+
         [Fact]
-        public void Message_MailsMergedReport_AsBodyOrAttachment()
+        public void Print_ReportOutsideProjectMissingOrPrinterDown_AnswersTheError_AndPrintsNothing()
+        {
+            using (Engine engine = DataTests.EngineWithRecords())
+            {
+                string sFolder = Path.Combine(engine.Root, "printed");
+                using (StandIn printer = new StandIn("printer/printer.py", sFolder))
+                {
+                    WriteReport(engine, "stock.txt", "{DB:Field1}\n");
+                    File.WriteAllText(Path.Combine(engine.Root, "outside.txt"), "outside\n");
+                    string sPrinter = "{\"printer\":{\"systemfolder\":\"/system\",\"report\":\"{0}\",\"ipaddr\":\"127.0.0.1\",\"port\":{1}}}";
+
+                    Assert.NotEqual("", engine.Post("/Print", ReportRequest(0, sPrinter.Replace("{0}", "../../outside.txt").Replace("{1}", printer.Port.ToString()), "{}", ROW_FIELDS)));
+                    Assert.NotEqual("", engine.Post("/Print", ReportRequest(0, sPrinter.Replace("{0}", "missing.txt").Replace("{1}", printer.Port.ToString()), "{}", ROW_FIELDS)));
+                    Assert.NotEqual("", engine.Post("/Print", ReportRequest(0, sPrinter.Replace("{0}", "stock.txt").Replace("{1}", ClosedPort().ToString()), "{}", ROW_FIELDS)));
+                    // The first thing the printer receives is the good report.
+                    Assert.Equal("", engine.Post("/Print", ReportRequest(0, sPrinter.Replace("{0}", "stock.txt").Replace("{1}", printer.Port.ToString()), "{}", ROW_FIELDS)));
+                    Assert.Equal("apple\npear\nplum\n", Delivered(Path.Combine(sFolder, "print-1.txt")));
+                }
+            }
+        }
+
+        [Fact]
+        public void Message_MailsMergedReport_AsBodyOrAttachment_AndAnswersErrorsWithoutSending()
         {
             // The stand-in trusts its new certificate on this machine before it says it listens, so
             // the engine's MailKit client accepts it without any change to EmailService.
@@ -133,7 +165,13 @@ namespace TracerPlus_DotNetCore.Tests
                     string sMessage = "{\"message\":{\"systemfolder\":\"/system\",\"report\":\"stock.html\",\"recipients\":\"boss@example.com\",\"subject\":\"Stock\","
                         + "\"attchfilename\":\"" + Path.Combine(engine.Root, "stock-report.txt") + "\",\"asattachment\":\"{0}\"}}";
 
-                    engine.Post("/Message", ReportRequest(0, "{}", sMessage.Replace("{0}", "false"), ROW_FIELDS));
+                    // A report outside the project or a bad attachment flag answers the error and sends nothing,
+                    // so the first message the mail server receives is the first good one.
+                    File.WriteAllText(Path.Combine(engine.Root, "outside.txt"), "outside\n");
+                    Assert.NotEqual("", engine.Post("/Message", ReportRequest(0, "{}", sMessage.Replace("stock.html", "../../outside.txt").Replace("{0}", "false"), ROW_FIELDS)));
+                    Assert.NotEqual("", engine.Post("/Message", ReportRequest(0, "{}", sMessage.Replace("{0}", "yes"), ROW_FIELDS)));
+
+                    Assert.Equal("", engine.Post("/Message", ReportRequest(0, "{}", sMessage.Replace("{0}", "false"), ROW_FIELDS)));
                     engine.Post("/Message", ReportRequest(0, "{}", sMessage.Replace("{0}", "true"), ROW_FIELDS));
                     engine.Post("/Message", ReportRequest(-1, "{}", sMessage.Replace("{0}", "false"), POSTED_FIELDS));
 

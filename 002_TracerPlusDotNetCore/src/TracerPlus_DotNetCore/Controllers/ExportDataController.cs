@@ -49,6 +49,16 @@ namespace TracerPlus_DotNetCore.Controllers
             m_pTPConfig = pTPConfig;
         }
 
+        private static bool isInExportPath(string sExportPath, string filePath)
+        {
+            string sBase = Path.GetFullPath(String.IsNullOrEmpty(sExportPath) ? "." : sExportPath);
+            if (!sBase.EndsWith(Path.DirectorySeparatorChar.ToString()))
+            {
+                sBase += Path.DirectorySeparatorChar;
+            }
+            return Path.GetFullPath(filePath).StartsWith(sBase, StringComparison.Ordinal);
+        }
+
         public IActionResult Index()
         {
             return View();
@@ -122,16 +132,16 @@ namespace TracerPlus_DotNetCore.Controllers
                     aListOfRowsToWrite = aListOfRowsFromSql.GetRange(0, Math.Min(5, aListOfRowsFromSql.Count));
                 }
 
-                if (aListOfRowsToWrite != null && aListOfRowsToWrite.Count > 0)
+                if (aListOfRowsToWrite != null && aListOfRowsToWrite.Count > 0 && isInExportPath(sPath, Path.Combine(sPath, sFilename)))
                 {
                     _createDirectoryForExport(sPath);
                     sPath = Path.Combine(sPath, sFilename);
                     bool bWriteSuccess = false;
-                    if (sFmt.Equals(TP_EXPORT_FILEFORMAT_HTML, StringComparison.InvariantCultureIgnoreCase))
+                    if (TP_EXPORT_FILEFORMAT_HTML.Equals(sFmt, StringComparison.InvariantCultureIgnoreCase))
                     {
                         bWriteSuccess = _writeToHtml(aListOfRowsToWrite, value[1].fields, sPath);
                     }
-                    else if (sFmt.Equals(TP_EXPORT_FILEFORMAT_XML, StringComparison.InvariantCultureIgnoreCase))
+                    else if (TP_EXPORT_FILEFORMAT_XML.Equals(sFmt, StringComparison.InvariantCultureIgnoreCase))
                     {
                         bWriteSuccess = _writeToXml(aListOfRowsToWrite, value[1].fields, sPath);
                     }
@@ -284,7 +294,7 @@ namespace TracerPlus_DotNetCore.Controllers
                 using (System.IO.TextWriter writer = new System.IO.StreamWriter(sDirectoryWithFilename, false))
                 {
                     writer.WriteLine("<html>");
-                    writer.WriteLine("<head><title>Fabrikam Mobile Datafile: " + sDirectoryWithFilename + "</title></head>");
+                    writer.WriteLine("<head><title>Fabrikam Mobile Datafile: " + System.Net.WebUtility.HtmlEncode(sDirectoryWithFilename) + "</title></head>");
                     writer.WriteLine("<body bgcolor=\"#FFFFFF\">");
 
                     writer.WriteLine("<table bgcolor=\"#000000\" width=\"100%\"  border=\"0\" cellspacing=\"1\" cellpadding=\"1\">");
@@ -302,7 +312,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     {
                         if (!aFields[i].name.Equals("rec_id"))
                         {
-                            writer.WriteLine("<td align=\"center\" bgcolor=\"#b0b0b0\">" + aFields[i].displayname + "</td>");
+                            writer.WriteLine("<td align=\"center\" bgcolor=\"#b0b0b0\">" + System.Net.WebUtility.HtmlEncode(aFields[i].displayname) + "</td>");
                         }
                     }
                     writer.WriteLine("</tr>");
@@ -318,11 +328,11 @@ namespace TracerPlus_DotNetCore.Controllers
                                 if (!aFields[i].name.Equals("rec_id"))
                                 {
                                     string sVal = "";
-                                    if (!string.IsNullOrEmpty((string)d[aFields[i].name]))
+                                    if (d.TryGetValue(aFields[i].name, out object oVal) && !string.IsNullOrEmpty((string)oVal))
                                     {
-                                        sVal = (string)d[aFields[i].name];
+                                        sVal = (string)oVal;
                                     }
-                                    writer.WriteLine("<td bgcolor=\"#FFFFFF\">" + sVal + "</td>");
+                                    writer.WriteLine("<td bgcolor=\"#FFFFFF\">" + System.Net.WebUtility.HtmlEncode(sVal) + "</td>");
                                 }
                             }
                             writer.WriteLine("</tr>");
@@ -427,7 +437,8 @@ namespace TracerPlus_DotNetCore.Controllers
                             {
                                 if (!aFields[i].name.Equals("rec_id"))
                                 {
-                                    xWr.WriteElementString(aFields[i].displayname, (string)d[aFields[i].name]);
+                                    d.TryGetValue(aFields[i].name, out object oVal);
+                                    xWr.WriteElementString(XmlConvert.EncodeLocalName(aFields[i].displayname), (string)oVal);
                                 }
                             }
                             xWr.WriteEndElement();

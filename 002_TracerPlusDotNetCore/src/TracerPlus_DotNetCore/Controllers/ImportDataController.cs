@@ -85,6 +85,8 @@ namespace TracerPlus_DotNetCore.Controllers
                     var sTableName = m_pDbContext.getMappedTableName(nSessionIndex, bDropDown, false);
                     if (bDropDown)
                     {
+                        // The delete and the new rows are one transaction, so a file that fails to parse keeps the old rows.
+                        using var pTransaction = m_pDbContext.Database.BeginTransaction();
                         var sSql = string.Format("DELETE FROM {0} WHERE FieldIndex={1}", sTableName, nFieldIndex);
                         m_pDbContext.Database.ExecuteSqlRaw(sSql);
                         using (System.IO.TextReader reader = new System.IO.StreamReader(sPath))
@@ -116,12 +118,14 @@ namespace TracerPlus_DotNetCore.Controllers
                                     rows++;
                                 }
                                 m_pDbContext.SaveChanges();
+                                pTransaction.Commit();
                                 lbl = "{\"filename\":\"" + sFilename + "\"}";
                             }
                         }
                     }
                     else
                     {
+                        using var pTransaction = m_pDbContext.Database.BeginTransaction();
                         var sSql = string.Format("DELETE FROM {0}", sTableName);
                         m_pDbContext.Database.ExecuteSqlRaw(sSql);
                         using (System.IO.TextReader reader = new System.IO.StreamReader(sPath))
@@ -155,6 +159,7 @@ namespace TracerPlus_DotNetCore.Controllers
                                     rows++;
                                 }
                                 m_pDbContext.SaveChanges();
+                                pTransaction.Commit();
                                 lbl = "{\"filename\":\"" + sFilename + "\"}";
                             }
                         }

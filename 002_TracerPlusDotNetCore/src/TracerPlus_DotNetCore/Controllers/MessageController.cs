@@ -26,6 +26,16 @@ namespace TracerPlus_DotNetCore.Controllers
             m_pEventLogger = pLogger;
         }
 
+        private bool isInProjectPath(string filePath)
+        {
+            string sBase = System.IO.Path.GetFullPath(String.IsNullOrEmpty(m_sProjectPath) ? "." : m_sProjectPath);
+            if (!sBase.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
+            {
+                sBase += System.IO.Path.DirectorySeparatorChar;
+            }
+            return System.IO.Path.GetFullPath(filePath).StartsWith(sBase, StringComparison.Ordinal);
+        }
+
         public IActionResult Index()
         {
             return View();
@@ -51,6 +61,10 @@ namespace TracerPlus_DotNetCore.Controllers
                     if(!System.IO.File.Exists(sFilePath))
                     {
                         sFilePath = sFilePath.Replace("/system/", "/Messages/");
+                    }
+                    if(!isInProjectPath(sFilePath))
+                    {
+                        throw new System.IO.FileNotFoundException("The report file is not in the project folder.", value[2].message.report);
                     }
                     if(value[0].table.name != "AppState")
                     {
@@ -109,7 +123,7 @@ namespace TracerPlus_DotNetCore.Controllers
                 m_pEventLogger.logException(ex);
                 sResult = ex.Message;
             }
-            return Ok("");
+            return Ok(sResult);
         }
 
         //------------------------------------------------------------------------------------------------

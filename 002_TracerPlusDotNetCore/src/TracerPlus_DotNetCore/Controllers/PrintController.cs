@@ -23,6 +23,16 @@ namespace TracerPlus_DotNetCore.Controllers
             m_pEventLogger = pLogger;
         }
 
+        private bool isInProjectPath(string filePath)
+        {
+            string sBase = System.IO.Path.GetFullPath(String.IsNullOrEmpty(m_sProjectPath) ? "." : m_sProjectPath);
+            if (!sBase.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
+            {
+                sBase += System.IO.Path.DirectorySeparatorChar;
+            }
+            return System.IO.Path.GetFullPath(filePath).StartsWith(sBase, StringComparison.Ordinal);
+        }
+
         public IActionResult Index()
         {
             return View();
@@ -48,6 +58,10 @@ namespace TracerPlus_DotNetCore.Controllers
                     if(!System.IO.File.Exists(sFilePath))
                     {
                         sFilePath = sFilePath.Replace("/system/", "/Printers/");
+                    }
+                    if(!isInProjectPath(sFilePath))
+                    {
+                        throw new System.IO.FileNotFoundException("The report file is not in the project folder.", value[1].printer.report);
                     }
                     if(value[0].table.name != "AppState")
                     {
@@ -98,7 +112,7 @@ namespace TracerPlus_DotNetCore.Controllers
                 m_pEventLogger.logException(ex);
                 sResult = ex.Message;
             }
-            return Ok("");
+            return Ok(sResult);
         }
 
         //------------------------------------------------------------------------------------------------

@@ -43,7 +43,10 @@ namespace TracerPlus_DotNetCore.LibCore
         {
             EmailAddress pAddress = new EmailAddress();
             pAddress.Address = _emailConfiguration.SmtpUsername;
-            this.emailMessage.FromAddresses.Add(pAddress);
+            if (!this.emailMessage.FromAddresses.Exists(x => x.Address == pAddress.Address))
+            {
+                this.emailMessage.FromAddresses.Add(pAddress);
+            }
             this.emailMessage.Content = sBody;
             Send(emailMessage);
             return true;
@@ -97,19 +100,25 @@ namespace TracerPlus_DotNetCore.LibCore
                 };
 
             }
-            using (var client = new SmtpClient())
+            try
             {
-                client.Connect(_emailConfiguration.SmtpServer, _emailConfiguration.SmtpPort, true);
-                client.AuthenticationMechanisms.Remove("XOAUTH2");
+                using (var client = new SmtpClient())
+                {
+                    client.Connect(_emailConfiguration.SmtpServer, _emailConfiguration.SmtpPort, true);
+                    client.AuthenticationMechanisms.Remove("XOAUTH2");
 
-                client.Authenticate(_emailConfiguration.SmtpUsername, _emailConfiguration.SmtpPassword);
-                client.Send(message);
-                client.Disconnect(true);
+                    client.Authenticate(_emailConfiguration.SmtpUsername, _emailConfiguration.SmtpPassword);
+                    client.Send(message);
+                    client.Disconnect(true);
+                }
             }
-            if(bSendAsAttachment)
+            finally
             {
-                attachmentStream.Dispose();
-                System.IO.File.Delete(emailMessage.AttachmentFilename);
+                if(bSendAsAttachment)
+                {
+                    attachmentStream.Dispose();
+                    System.IO.File.Delete(emailMessage.AttachmentFilename);
+                }
             }
         }
 
