@@ -66,6 +66,16 @@ namespace TracerPlus_DotNetCore.Tests
         }
 
         [Fact]
+        public void DBInit_HostEntryWithoutLiveFlag_AnswersAnError()
+        {
+            using (Engine engine = new Engine())
+            {
+                HttpResponseMessage pResponse = engine.Send("/DBInit", DBINIT.Replace("{\"tpchosts\":[]}", "{\"tpchosts\":[{\"hostid\":1,\"hostaddr\":\"127.0.0.1\",\"hostport\":7070}]}"));
+                Assert.Equal(HttpStatusCode.InternalServerError, pResponse.StatusCode);
+            }
+        }
+
+        [Fact]
         public void Login_AccountHostUnreachable_AnswersByWhetherLoginIsRequired()
         {
             using (Engine engine = new Engine())
@@ -74,6 +84,9 @@ namespace TracerPlus_DotNetCore.Tests
                 Assert.Equal("{\"result\":\"success\", \"username\":\"carol\"}",
                     engine.Post("/Login", "[{\"user\":{" + sUser + ",\"tpcomloginrequired\":false}}]"));
                 Assert.Contains("\"result\":\"false\"", engine.Post("/Login", "[{\"user\":{" + sUser + ",\"tpcomloginrequired\":true}}]"));
+                // Without a URL in the request the built-in sign-in address is asked, which cannot be reached here either.
+                Assert.Equal("{\"result\":\"success\", \"username\":\"carol\"}",
+                    engine.Post("/Login", "[{\"user\":{\"username\":\"carol\",\"logintotpcomaccount\":true,\"tpcomloginrequired\":false}}]"));
             }
         }
 
@@ -188,8 +201,12 @@ namespace TracerPlus_DotNetCore.Tests
         {
             using (Engine engine = EngineWithRecords())
             {
+                Assert.Equal("1", engine.Post("/ExecuteSql", "[{\"sql\":\"UPDATE Session1 SET Field3 = 'ripe' WHERE Field1 = 'plum'\"}]"));
+                // apple and pear have no Field3: their NULLs do not stop the read of the last row.
+                Assert.Equal("ripe", engine.Post("/ExecuteSql", "[{\"sql\":\"SELECT Field3 FROM Session1 ORDER BY Field1\"}]"));
                 engine.Post("/ExecuteSql", "[{\"sql\":\"DELETE FROM Session1 WHERE Field1 = 'pear'\"}]");
                 Assert.Equal("2", Count(engine, "", 0));
+                Assert.Equal("1", engine.Post("/ExecuteSql", "[{\"sql\":\"delete from Session1 where Field1 = 'apple'\"}]"));
             }
         }
 

@@ -210,6 +210,10 @@ namespace TracerPlus_DotNetCore.Tests
                 AssertAnswer(engine.Send("/Project/download", sHost + ",\"project\":\"Orders\"}"), HttpStatusCode.OK, "{\"name\":\"Orders\"}");
                 Assert.Equal(HttpStatusCode.NotFound, engine.Send("/Project/download", sHost + ",\"project\":\"Missing\"}").StatusCode);
                 AssertAnswer(engine.Send("/Project/refresh", sHost + "}"), HttpStatusCode.OK, "[\"Inventory\", \"Orders\"]");
+                string sRandD = Path.Combine(engine.Root, "host", "R&D");
+                Directory.CreateDirectory(sRandD);
+                File.WriteAllText(Path.Combine(sRandD, "project.json"), "{\"name\":\"R&D\"}");
+                AssertAnswer(engine.Send("/Project/download", sHost + ",\"project\":\"R&D\"}"), HttpStatusCode.OK, "{\"name\":\"R&D\"}");
             }
         }
 
@@ -224,6 +228,8 @@ namespace TracerPlus_DotNetCore.Tests
                 Assert.Equal("hello from the host\n", engine.Get(sDeploy + "readme.txt"));
                 Assert.Equal(aImage, await engine.Client.GetByteArrayAsync(sDeploy + "logo.png"));
                 Assert.Equal(HttpStatusCode.NotFound, (await engine.Client.GetAsync(sDeploy + "missing.txt")).StatusCode);
+                File.WriteAllText(Path.Combine(engine.Root, "host", "Inventory", "R&D.txt"), "notes");
+                Assert.Equal("notes", engine.Get(sDeploy + Uri.EscapeDataString("R&D.txt")));
             }
         }
     }

@@ -70,7 +70,7 @@ namespace TracerPlus_DotNetCore.Controllers
 			catch (Exception ex)
 			{
 				this.m_pEventLogger.logException(ex);
-
+				return StatusCode(500);
 			}
 			return "";
 

@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using MIROLIX.Logging.Core;
 using System;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -38,14 +39,14 @@ namespace TracerPlus_DotNetCore.Controllers
                 {
                     m_pEventLogger.logMessage(string.Format("DeployController::Deploy: {0} {1} {2}", host, project, file), eMIROLIX_SSLoggingLevel.Verbose);
                 }
-                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, host+"/Deploy?project="+project+"&file="+file);
+                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, host+"/Deploy?project="+WebUtility.UrlEncode(project)+"&file="+WebUtility.UrlEncode(file));
 
                 var client = _clientFactory.CreateClient();
                 var clientResponse = await client.SendAsync(request);
 
                 if (clientResponse.IsSuccessStatusCode)
                 {
-                    if (clientResponse.Content.Headers.ContentType.MediaType.StartsWith("image"))
+                    if (clientResponse.Content.Headers.ContentType?.MediaType?.StartsWith("image") == true)
                     {
                         var stream = await clientResponse.Content.ReadAsStreamAsync();
 
@@ -61,7 +62,7 @@ namespace TracerPlus_DotNetCore.Controllers
             catch (Exception ex)
             {
                 this.m_pEventLogger.logException(ex);
-                return Ok(ex.Message);
+                return NotFound();
             }
 
 

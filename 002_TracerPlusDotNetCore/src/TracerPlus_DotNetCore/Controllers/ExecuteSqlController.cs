@@ -38,18 +38,18 @@ namespace TracerPlus_DotNetCore.Controllers
                 using (var command = conn.CreateCommand())
                 {
                     command.CommandText = value[0].sql;
-                    if (command.CommandText.StartsWith("INSERT INTO") || command.CommandText.StartsWith("UPDATE") || command.CommandText.StartsWith("DELETE"))
+                    if (command.CommandText.StartsWith("INSERT INTO", StringComparison.OrdinalIgnoreCase) || command.CommandText.StartsWith("UPDATE", StringComparison.OrdinalIgnoreCase) || command.CommandText.StartsWith("DELETE", StringComparison.OrdinalIgnoreCase))
                     {
                         int count =  await command.ExecuteNonQueryAsync();
                         sResult = count.ToString();
                     }
                     else
                     {
-                        var reader = await command.ExecuteReaderAsync();
+                        using var reader = await command.ExecuteReaderAsync();
                         object obj = null;
                         while (await reader.ReadAsync())
                         {
-                            string sDataType = reader.GetFieldType(0).FullName;
+                            string sDataType = reader.IsDBNull(0) ? "" : reader.GetFieldType(0).FullName;
                             switch (sDataType)
                             {
                                 case "System.Boolean":
@@ -79,7 +79,7 @@ namespace TracerPlus_DotNetCore.Controllers
                                 case "System.Byte[]":
                                     break;
                                 default:
-                                    sResult = reader.GetString(0);
+                                    sResult = reader.IsDBNull(0) ? "" : reader.GetString(0);
                                     break;
                             }
                         }
@@ -89,6 +89,7 @@ namespace TracerPlus_DotNetCore.Controllers
                 catch (Exception eX)
                 {
                 m_pEventLogger.logException(eX);
+                return StatusCode(500);
                 }
             return sResult;
         }

@@ -20,6 +20,7 @@ using System.Text.RegularExpressions;
 using System.Security.Cryptography.X509Certificates;
 using Microsoft.Extensions.Configuration.Json;
 using Microsoft.Extensions.Configuration.CommandLine;
+using Newtonsoft.Json;
 
 namespace TracerPlus_DotNetCore.Controllers
 {
@@ -74,7 +75,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     bLocalLoginsEnabled = oUser.projectloginsenabled;
                     bTpComLoginEnabled = oUser.logintotpcomaccount;
                     bLoginWithDeviceId = oUser.loginwithdeviceid;
-                    sTPCom_Url = oUser.tpcomurl_login;
+                    sTPCom_Url = oUser.tpcomurl_login ?? sTPCom_Url;
 
                     if (bLocalLoginsEnabled)
                     {
@@ -85,9 +86,9 @@ namespace TracerPlus_DotNetCore.Controllers
                         {
                             sSessionMask = oProjUser.sessionmask;
                             sJSONResult = "{";
-                            sJSONResult += "\"username\":\"" + oProjUser.username + "\"";
-                            sJSONResult += ",\"password\":\"" + oProjUser.password + "\"";
-                            sJSONResult += ",\"sessionmask\":\"" + sSessionMask + "\"";
+                            sJSONResult += "\"username\":" + JsonConvert.ToString(oProjUser.username);
+                            sJSONResult += ",\"password\":" + JsonConvert.ToString(oProjUser.password);
+                            sJSONResult += ",\"sessionmask\":" + JsonConvert.ToString(sSessionMask);
                             sJSONResult += "}";
                         }
                     }
@@ -115,7 +116,7 @@ namespace TracerPlus_DotNetCore.Controllers
                             var fullver = typeof(Startup).GetTypeInfo().Assembly.GetCustomAttribute<AssemblyFileVersionAttribute>();
                             string[] res = fullver.Version.Split('.');
                             var ver = new Version(fullver.Version);
-                            sTpVersion = ver.Major + "." + ver.Minor + "." + ver.Revision + "." + ver.Build;
+                            sTpVersion = ver.Major + "." + ver.Minor + "." + ver.Build + "." + ver.Revision;
                             // Get OS
                             sOsName = RuntimeInformation.OSDescription;
                             sOsName = "PC";
@@ -167,7 +168,7 @@ namespace TracerPlus_DotNetCore.Controllers
                             {
                                 if(!String.IsNullOrEmpty(sSessionMask))
                                 {
-                                    string mmm = "\"sessionmask\":\"" + sSessionMask + "\",";
+                                    string mmm = "\"sessionmask\":" + JsonConvert.ToString(sSessionMask) + ",";
                                     string sSes = sJSONResult.Insert(1, mmm); 
                                     sJSONResult = sSes;
                                 }
@@ -199,7 +200,7 @@ namespace TracerPlus_DotNetCore.Controllers
             {
                 if(bTpComLoginRequired == false)
                 {
-                    return Ok(string.Format(FMT_JSON_LOGIN_FAILED_BUTALLOWED, sUserName));
+                    return Ok(string.Format(FMT_JSON_LOGIN_FAILED_BUTALLOWED, JsonConvert.ToString(sUserName)));
                 }
                 return Ok(STR_JSON_CLEARREGISTRATION);
             }
@@ -229,7 +230,7 @@ namespace TracerPlus_DotNetCore.Controllers
         #region Member Variables
 
         private static string FMT_JSON_LOGIN_RESULT = "{\"username\":\"{0}\",\"password\":\"{1}\", \"sessionmask\":\"{2}\"}";
-        private static string FMT_JSON_LOGIN_FAILED_BUTALLOWED = "{{\"result\":\"success\", \"username\":\"{0}\"}}";
+        private static string FMT_JSON_LOGIN_FAILED_BUTALLOWED = "{{\"result\":\"success\", \"username\":{0}}}";
         private static string STR_HEADER_USERAGENT = "User-Agent";
         private static string FMT_TP_USERAGENT = "TracerPlus Dot Net Core - {0}";
         private static string STR_JSON_CLEARREGISTRATION = "{\"result\":\"false\", \"key\":\"\", \"reg\":\"\"}";

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Threading.Tasks;
 using System.Net.Http.Headers;
 using System.Net.Http;
@@ -87,7 +88,7 @@ namespace TracerPlus_DotNetCore.Controllers
 
                 var sHostUrl = value.host;
                 var sProjectName = value.project;
-                var requestMessage = new HttpRequestMessage(HttpMethod.Get, sHostUrl + "/Project?name=" + sProjectName);
+                var requestMessage = new HttpRequestMessage(HttpMethod.Get, sHostUrl + "/Project?name=" + WebUtility.UrlEncode(sProjectName));
                 var httpClient = _clientFactory.CreateClient();
                 var httpResponse = await httpClient.SendAsync(requestMessage);
                 if (httpResponse.IsSuccessStatusCode)
