@@ -172,14 +172,28 @@ namespace TracerPlus_DotNetCore.Tests
             {
                 string sWhere = ",{\"where\":[{\"name\":\"variable\",\"value\":\"v1\"}],\"type\":0}";
                 engine.Post("/Post", "[{\"table\":{\"sessionindex\":-1,\"name\":\"AppState\"}},{\"fields\":[{\"name\":\"variable\",\"value\":\"v1\"},{\"name\":\"value\",\"value\":\"10\"}]}]");
-                engine.Post("/Update", "[{\"table\":{\"sessionindex\":-1,\"name\":\"AppState\",\"appendifnotfound\":\"false\"}},{\"fields\":[{\"name\":\"value\",\"value\":\"11\"}]}" + sWhere + "]");
+                engine.Post("/Update", "[{\"table\":{\"sessionindex\":-1,\"name\":\"AppState\",\"appendifnotfound\":\"false\"}},{\"fields\":[{\"name\":\"value\",\"value\":\"11 \\\"in\\\" C:\\\\x\"}]}" + sWhere + "]");
 
                 string sRows = engine.Post("/Select", "[{\"table\":{\"sessionindex\":-1,\"name\":\"AppState\"}},{\"fields\":[]}" + sWhere + ",{\"limits\":{\"offset\":0,\"limit\":10}},{\"sort\":[]}]");
-                Assert.Contains("{\"name\":\"value\", \"value\":\"11\"}", sRows);
+                Assert.Equal("11 \"in\" C:\\x", System.Text.Json.JsonDocument.Parse(sRows).RootElement.GetProperty("rowset")[0][4].GetProperty("value").GetString());
                 string sCount = "[{\"table\":{\"sessionindex\":-1,\"name\":\"AppState\"}}" + sWhere + ",{\"type\":0}]";
                 Assert.Equal("1", engine.Post("/RecordCount", sCount));
                 engine.Post("/Delete", "[{\"table\":{\"sessionindex\":-1,\"name\":\"AppState\"}},{}" + sWhere + "]");
                 Assert.Equal("0", engine.Post("/RecordCount", sCount));
+            }
+        }
+
+        [Fact]
+        public void Select_DropDownValues_ComeBackAsJsonText()
+        {
+            using (Engine engine = new Engine())
+            {
+                engine.Post("/DBInit", DBINIT);
+                engine.Post("/ExecuteSql", "[{\"sql\":\"INSERT INTO Session1_DD (FieldIndex, DisplayValue, FilterValue, DBValue) VALUES (0, '12\\\" pipe', 'C:\\\\p', 'p')\"}]");
+                string sRows = engine.Post("/Select", SelectJson("Session1_DD1", "", 0, sFields: ""));
+                System.Text.Json.JsonElement pRow = System.Text.Json.JsonDocument.Parse(sRows).RootElement.GetProperty("rowset")[0];
+                Assert.Equal("12\" pipe", pRow[1].GetProperty("value").GetString());
+                Assert.Equal("C:\\p", pRow[3].GetProperty("value").GetString());
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -18,12 +19,24 @@ namespace TracerPlus_DotNetCore.Tests
     public class MappingTests
     {
         [Fact]
-        public void UserDefinedDatabase_MapsSessionToItsTableAndColumns()
+        public void UserDefinedDatabase_MapsEachConfiguredTableToItsTableAndColumns()
         {
             string sRoot = Path.Combine(Path.GetTempPath(), "tpmapping-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(sRoot, "project"));
             string sUserDb = Path.Combine(sRoot, "user.db");
             Exec(sUserDb, "CREATE TABLE Orders (OrderId INTEGER PRIMARY KEY AUTOINCREMENT, Item TEXT, Qty TEXT)");
+            Exec(sUserDb, "CREATE TABLE Parts (PartId INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT)");
+            foreach (string sTable in new[] { "ColorsA", "ColorsB" })
+            {
+                Exec(sUserDb, "CREATE TABLE " + sTable + " (Id INTEGER PRIMARY KEY AUTOINCREMENT, FieldIndex INTEGER, Disp TEXT, Filt TEXT, Val TEXT)");
+            }
+            foreach (string sTable in new[] { "PicsA", "PicsB" })
+            {
+                Exec(sUserDb, "CREATE TABLE " + sTable + " (Id INTEGER PRIMARY KEY AUTOINCREMENT, KeyId INTEGER, FIdx TEXT, Data TEXT)");
+            }
+            Directory.CreateDirectory(Path.Combine(sRoot, "project", "ForImport"));
+            File.WriteAllText(Path.Combine(sRoot, "project", "ForImport", "Session1_DD1.txt"), "Red\tr\tRED\n");
+            File.WriteAllText(Path.Combine(sRoot, "project", "ForImport", "Session2_DD1.txt"), "Blue\tb\tBLUE\n");
 
             TcpListener pPortFinder = new TcpListener(IPAddress.Loopback, 0);
             pPortFinder.Start();
@@ -36,7 +49,14 @@ namespace TracerPlus_DotNetCore.Tests
                 "/projectpath=" + Path.Combine(sRoot, "project"), "/databasepath=" + sRoot, "/Logging:Path=" + sRoot, "/userdefineddb=true",
                 "/ConnectionStrings:TPDatabase=Data Source=" + sUserDb, "/DataMappingOverride:0:Session1:Name=Orders",
                 "/DataMappingOverride:0:Session1:Fields:0:rec_id:Name=OrderId", "/DataMappingOverride:0:Session1:Fields:1:Field1:Name=Item",
-                "/DataMappingOverride:0:Session1:Fields:2:Field2:Name=Qty" })
+                "/DataMappingOverride:0:Session1:Fields:2:Field2:Name=Qty",
+                // a second table of each kind in the same group
+                "/DataMappingOverride:0:Session2:Name=Parts", "/DataMappingOverride:0:Session2:Fields:0:rec_id:Name=PartId",
+                "/DataMappingOverride:0:Session2:Fields:1:Field1:Name=Name" }
+                .Concat(Kind("Session1_DD", "ColorsA", "DisplayValue", "Disp", "FilterValue", "Filt", "DBValue", "Val"))
+                .Concat(Kind("Session2_DD", "ColorsB", "DisplayValue", "Disp", "FilterValue", "Filt", "DBValue", "Val"))
+                .Concat(Kind("Session1_Blob", "PicsA", "key_id", "KeyId", "field_index", "FIdx", "blob", "Data"))
+                .Concat(Kind("Session2_Blob", "PicsB", "key_id", "KeyId", "field_index", "FIdx", "blob", "Data")))
             {
                 pInfo.ArgumentList.Add(sArg);
             }
@@ -53,7 +73,8 @@ namespace TracerPlus_DotNetCore.Tests
                     }
                     Func<string, string, string> post = (sPath, sJson) =>
                         pClient.PostAsync(sPath, new StringContent(sJson, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
-                    post("/DBInit", DataTests.DBINIT);
+                    // sessions 0 and 1
+                    post("/DBInit", DataTests.DBINIT.Replace("]}]}]", "]}]},{\"session\":[{\"sessionindex\":1},{\"tpclive\":{\"enabled\":\"false\",\"hostid\":\"0\",\"profileid\":\"0\"}},{\"fields\":[]}]}]"));
                     post("/Post", DataTests.PostJson("apple", "3"));
                     post("/Post", DataTests.PostJson("pear", "10"));
 
@@ -61,6 +82,19 @@ namespace TracerPlus_DotNetCore.Tests
                     Assert.Contains("[{\"name\":\"rec_id\", \"value\":\"2\"},{\"name\":\"Field1\", \"value\":\"pear\", \"returnfield\":0},{\"name\":\"Field2\", \"value\":\"10\"", sRows);
                     Assert.Equal("2", post("/RecordCount", "[{\"table\":{\"sessionindex\":0,\"name\":\"Session1\"}},{\"where\":[]},{\"type\":0}]"));
                     Assert.Equal("apple|3,pear|10", Exec(sUserDb, "SELECT group_concat(Item || '|' || Qty) FROM Orders"));
+
+                    // Every configured table of the group takes its mapping, not only the first of each kind.
+                    post("/Post", "[{\"table\":{\"sessionindex\":1,\"name\":\"Session2\"}},{\"fields\":[{\"name\":\"Field1\",\"value\":\"bolt\",\"blob\":\"0\"},"
+                        + "{\"name\":\"Field3\",\"value\":\"aGVsbG8=\",\"blob\":\"1\",\"field_index\":2}]}]");
+                    Assert.Equal("1|bolt", Exec(sUserDb, "SELECT PartId || '|' || Name FROM Parts"));
+                    Assert.Equal("1|2|aGVsbG8=", Exec(sUserDb, "SELECT KeyId || '|' || FIdx || '|' || Data FROM PicsB"));
+                    foreach (int nSession in new[] { 0, 1 })
+                    {
+                        post("/ImportData", "[{\"importdata\":{\"sessionindex\":" + nSession + ",\"fieldindex\":0,\"autoimport\":\"false\",\"archive\":\"false\",\"registered\":false}}]");
+                    }
+                    Assert.Equal("0|Blue|b|BLUE", Exec(sUserDb, "SELECT FieldIndex || '|' || Disp || '|' || Filt || '|' || Val FROM ColorsB"));
+                    Assert.Contains("{\"name\":\"DisplayValue\", \"value\":\"Red\"}", post("/Select", DataTests.SelectJson("Session1_DD1", "", 0, sFields: "")));
+                    Assert.Contains("{\"name\":\"DisplayValue\", \"value\":\"Blue\"}", post("/Select", DataTests.SelectJson("Session2_DD1", "", 0, sFields: "").Replace("\"sessionindex\":0", "\"sessionindex\":1")));
                 }
                 finally
                 {
@@ -70,6 +104,14 @@ namespace TracerPlus_DotNetCore.Tests
             }
             SqliteConnection.ClearAllPools();
             try { Directory.Delete(sRoot, true); } catch (IOException) { }
+        }
+
+        /// <summary>The settings that map a drop-down or blob table and its three columns, rec_id to Id.</summary>
+        static string[] Kind(string sKey, string sTable, string sProp1, string sCol1, string sProp2, string sCol2, string sProp3, string sCol3)
+        {
+            string sBase = "/DataMappingOverride:0:" + sKey;
+            return new[] { sBase + ":Name=" + sTable, sBase + ":Fields:0:rec_id:Name=Id", sBase + ":Fields:1:" + sProp1 + ":Name=" + sCol1,
+                sBase + ":Fields:2:" + sProp2 + ":Name=" + sCol2, sBase + ":Fields:3:" + sProp3 + ":Name=" + sCol3 };
         }
 
         static bool Answers(HttpClient pClient)

@@ -13,9 +13,9 @@ namespace TracerPlus_DotNetCore.TPCore
     /// </summary>
     class DateTimeToStringConverter : ValueConverter<string, DateTime>
     {
-        private static Expression<Func<DateTime, string>> FromDateTime = x => x.ToString();
+        private static Expression<Func<DateTime, string>> FromDateTime = x => x.ToString(System.Globalization.CultureInfo.InvariantCulture);
         /// <summary>
-        /// Parsing uses the invariant culture, so stored text must be in an invariant format.
+        /// Parsing uses the invariant culture, as reading does, so the text read back parses to the same date.
         /// </summary>
         private static Expression<Func<string, DateTime>> ToDateTime = x => DateTime.Parse(x, System.Globalization.CultureInfo.InvariantCulture);
         public DateTimeToStringConverter(ConverterMappingHints mappingHints = null) : base(ToDateTime, FromDateTime, mappingHints)
@@ -26,11 +26,11 @@ namespace TracerPlus_DotNetCore.TPCore
 
     class DecimalToStringConverter : ValueConverter<string, decimal>
     {
-        private static Expression<Func<decimal, string>> FromDecimal = x => x.ToString();
+        private static Expression<Func<decimal, string>> FromDecimal = x => x.ToString(System.Globalization.CultureInfo.InvariantCulture);
         /// <summary>
-        /// An unparsable string throws FormatException when saving.
+        /// An unparsable string throws FormatException when saving. Both directions use the invariant culture.
         /// </summary>
-        private static Expression<Func<string, decimal>> ToDecimal = x => decimal.Parse(x);
+        private static Expression<Func<string, decimal>> ToDecimal = x => decimal.Parse(x, System.Globalization.CultureInfo.InvariantCulture);
         public DecimalToStringConverter(ConverterMappingHints mappingHints = null) : base(ToDecimal, FromDecimal, mappingHints)
         {
 

@@ -100,17 +100,17 @@ namespace TracerPlus_DotNetCore.TPCore
 
                         json += "[";
                         json += "{\"name\":\"rec_id\", \"value\":\"" + appstate.rec_id + "\"}";
-                        json += ",{\"name\":\"variable\", \"value\":\"" + appstate.variable + "\"}";
-                        json += ",{\"name\":\"sessionindex\", \"value\":\"" + appstate.sessionindex + "\"}";
-                        json += ",{\"name\":\"fieldindex\", \"value\":\"" + appstate.fieldindex + "\"}";
-                        json += ",{\"name\":\"value\", \"value\":\"" + appstate.value + "\"}";
+                        json += ",{\"name\":\"variable\", \"value\":\"" + HttpUtility.JavaScriptStringEncode(appstate.variable) + "\"}";
+                        json += ",{\"name\":\"sessionindex\", \"value\":\"" + HttpUtility.JavaScriptStringEncode(appstate.sessionindex) + "\"}";
+                        json += ",{\"name\":\"fieldindex\", \"value\":\"" + HttpUtility.JavaScriptStringEncode(appstate.fieldindex) + "\"}";
+                        json += ",{\"name\":\"value\", \"value\":\"" + HttpUtility.JavaScriptStringEncode(appstate.value) + "\"}";
                         json += "]";
                         bRecordAdded = true;
                     }
                 }
                 else if (!String.IsNullOrEmpty(value[0].table.name) && value[0].table.name.Contains("_DD"))
                 {
-                    string table_name = String.Format("Session{0}_DD", nSessionIndex + 1);
+                    string table_name = m_pDbContext.getMappedTableName(nSessionIndex, true, false);
                     string extract_blob_field_number = Regex.Match(value[0].table.name, @"\d+$").Value;
                     int fieldIndex = Int32.Parse(extract_blob_field_number) - 1;
                     string where = TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type, null, false); // false = take out the WHERE since we append it to the sql statement
@@ -131,9 +131,9 @@ namespace TracerPlus_DotNetCore.TPCore
                         }
                         json += "[";
                         json += "{\"name\":\"rec_id\", \"value\":\"" + dropdownvalue.rec_id + "\"}";
-                        json += ",{\"name\":\"DisplayValue\", \"value\":\"" + dropdownvalue.DisplayValue + "\"}";
-                        json += ",{\"name\":\"DBValue\", \"value\":\"" + dropdownvalue.DBValue + "\"}";
-                        json += ",{\"name\":\"FilterValue\", \"value\":\"" + dropdownvalue.FilterValue + "\"}";
+                        json += ",{\"name\":\"DisplayValue\", \"value\":\"" + HttpUtility.JavaScriptStringEncode(dropdownvalue.DisplayValue) + "\"}";
+                        json += ",{\"name\":\"DBValue\", \"value\":\"" + HttpUtility.JavaScriptStringEncode(dropdownvalue.DBValue) + "\"}";
+                        json += ",{\"name\":\"FilterValue\", \"value\":\"" + HttpUtility.JavaScriptStringEncode(dropdownvalue.FilterValue) + "\"}";
                         json += "]";
                         bRecordAdded = true;
                     }

@@ -670,7 +670,7 @@ namespace TracerPlus_DotNetCore.TPCore
                         if (!string.IsNullOrEmpty(prop.value))
                         {
                             float dummyvalue = 0;
-                            bool canConvert = float.TryParse(prop.value, out dummyvalue);
+                            bool canConvert = float.TryParse(prop.value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dummyvalue);
                             if (canConvert)
                             {
                                 if (bMoreThanOneFilter)
@@ -779,7 +779,7 @@ namespace TracerPlus_DotNetCore.TPCore
                             {
                                 if( bAcceptNull )
                                 { 
-                                    sRetVal += " OR " + sTableFieldOpenQualifier + pFilter.FilterField.ColumnName + sTableFieldCloseQualifier + " IS NOT NULL )"; 
+                                    sRetVal += " AND " + sTableFieldOpenQualifier + pFilter.FilterField.ColumnName + sTableFieldCloseQualifier + " IS NOT NULL )"; 
                                 }
                                 else
                                 { 
@@ -803,7 +803,8 @@ namespace TracerPlus_DotNetCore.TPCore
             } // end of try-block
             catch( Exception exc )
             {
-                sRetVal = "";
+                // a bare WHERE fails the statement, so it never runs without the filters it was given
+                sRetVal = " WHERE ";
             }
 
             return sRetVal;
@@ -836,12 +837,12 @@ namespace TracerPlus_DotNetCore.TPCore
                 string sColumnValue = "";
                 if( pRow.Table.Columns.Contains(sColumnName) )
                 {
-                    sColumnValue = (string)(pRow[ sColumnName ]);
+                    sColumnValue = Convert.ToString(pRow[ sColumnName ]);
                 }
                 else if( pColumn.ExtendedProperties.Contains( EXTENDED_PROPERTY_FIELD_INDEX ) )
                 {
                     int nIndex = (int)(pColumn.ExtendedProperties[ EXTENDED_PROPERTY_FIELD_INDEX ]);
-                    sColumnValue = (string)(pRow[ nIndex ]);
+                    sColumnValue = Convert.ToString(pRow[ nIndex ]);
                 }
                 else
                 {
@@ -938,7 +939,7 @@ namespace TracerPlus_DotNetCore.TPCore
                     else
                     {
                         float fFilterValue = 0;
-                        if (float.TryParse(pFilter.FilterValue, out fFilterValue))
+                        if (float.TryParse(pFilter.FilterValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out fFilterValue))
                         {
                             sRetVal += string.Format(" CAST({0} AS FLOAT) {1} {2} ", sColumnName, _getSqlFilterOperator(pFilter.ComparisonOperator), pFilter.FilterValue);
                         }
@@ -1108,7 +1109,7 @@ namespace TracerPlus_DotNetCore.TPCore
                 // we want only columns whose datarow value is NOT System.DBNull.Value because we don't want such field names to 
                 // be included (because we don't want the corresponding db column values to be set on update, i.e. we want such
                 // columns to remain untouched)
-                if( pRowToInsert[pColumn] != System.DBNull.Value )
+                if( pRowToInsert[pColumn.ColumnName] != System.DBNull.Value )
                 {
                     foreach( System.Data.DataColumn pOriginalColumn in pRowToInsert.Table.Columns )
                     {
@@ -1205,7 +1206,7 @@ namespace TracerPlus_DotNetCore.TPCore
                 }
                 if( !string.IsNullOrWhiteSpace(sMappedFieldName) )
                 {
-                    DbParameter pParam = pDB.getDbParameter(sMappedFieldName, prop.value);
+                    DbParameter pParam = pDB != null ? pDB.getDbParameter(sMappedFieldName, prop.value) : new SqliteParameter("@" + sMappedFieldName, prop.value);
                     lstParams.Add(pParam);
                 } // end of if-block
             } // end of for-loop
@@ -1236,7 +1237,7 @@ namespace TracerPlus_DotNetCore.TPCore
                 // we want only columns whose datarow value is NOT System.DBNull.Value because we don't want such field names to 
                 // be included (because we don't want the corresponding db column values to be set on update, i.e. we want such
                 // columns to remain untouched)
-                if( pRowToInsert[pColumn] != System.DBNull.Value )
+                if( pRowToInsert[pColumn.ColumnName] != System.DBNull.Value )
                 {
                     foreach( System.Data.DataColumn pOriginalColumn in pRowToInsert.Table.Columns )
                     {
@@ -1263,7 +1264,7 @@ namespace TracerPlus_DotNetCore.TPCore
 
                             if( !string.IsNullOrWhiteSpace(sMappedFieldName) )
                             {
-                                DbParameter pParam = pDB.getDbParameter(sMappedFieldName, pRowToInsert[pColumn]);
+                                DbParameter pParam = pDB != null ? pDB.getDbParameter(sMappedFieldName, pRowToInsert[pColumn.ColumnName]) : new SqliteParameter("@" + sMappedFieldName, pRowToInsert[pColumn.ColumnName]);
                                 lstParams.Add(pParam);
                             }
                         }

@@ -231,7 +231,7 @@ namespace TracerPlus_DotNetCore.TPCore
                             // The field pass runs after ApplyConfiguration. It only adds Ignore
                             // calls for properties with no configured name.
                             fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 0);
-                            break;
+                            continue;
                         }
                         else if (nIndex == 1)
                         {
@@ -240,7 +240,7 @@ namespace TracerPlus_DotNetCore.TPCore
                             SessionFieldConfiguration<Session2> fieldConfiguration =
                                 new SessionFieldConfiguration<Session2>();
                             fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 1);
-                            break;
+                            continue;
                         }
                         else if (nIndex == 2)
                         {
@@ -249,7 +249,7 @@ namespace TracerPlus_DotNetCore.TPCore
                             SessionFieldConfiguration<Session3> fieldConfiguration =
                                 new SessionFieldConfiguration<Session3>();
                             fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 2);
-                            break;
+                            continue;
                         }
                         else if (nIndex == 3)
                         {
@@ -258,7 +258,7 @@ namespace TracerPlus_DotNetCore.TPCore
                             SessionFieldConfiguration<Session4> fieldConfiguration =
                                 new SessionFieldConfiguration<Session4>();
                             fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 3);
-                            break;
+                            continue;
                         }
 						else if (nIndex == 4)
 						{
@@ -267,7 +267,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session5> fieldConfiguration =
 								new SessionFieldConfiguration<Session5>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 4);
-							break;
+							continue;
 						}
 						else if (nIndex == 5)
 						{
@@ -276,7 +276,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session6> fieldConfiguration =
 								new SessionFieldConfiguration<Session6>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 5);
-							break;
+							continue;
 						}
 						else if (nIndex == 6)
 						{
@@ -285,7 +285,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session7> fieldConfiguration =
 								new SessionFieldConfiguration<Session7>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 6);
-							break;
+							continue;
 						}
 						else if (nIndex == 7)
 						{
@@ -294,7 +294,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session8> fieldConfiguration =
 								new SessionFieldConfiguration<Session8>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 7);
-							break;
+							continue;
 						}
 						else if (nIndex == 8)
 						{
@@ -303,7 +303,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session9> fieldConfiguration =
 								new SessionFieldConfiguration<Session9>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 8);
-							break;
+							continue;
 						}
 						else if (nIndex == 9)
 						{
@@ -312,7 +312,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session10> fieldConfiguration =
 								new SessionFieldConfiguration<Session10>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 9);
-							break;
+							continue;
 						}
 						else if (nIndex == 10)
 						{
@@ -321,7 +321,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session11> fieldConfiguration =
 								new SessionFieldConfiguration<Session11>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 10);
-							break;
+							continue;
 						}
 						else if (nIndex == 11)
 						{
@@ -330,7 +330,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session12> fieldConfiguration =
 								new SessionFieldConfiguration<Session12>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 11);
-							break;
+							continue;
 						}
 						else if (nIndex == 12)
 						{
@@ -339,7 +339,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session13> fieldConfiguration =
 								new SessionFieldConfiguration<Session13>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 12);
-							break;
+							continue;
 						}
 						else if (nIndex == 13)
 						{
@@ -348,7 +348,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session14> fieldConfiguration =
 								new SessionFieldConfiguration<Session14>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 13);
-							break;
+							continue;
 						}
 						else if (nIndex == 14)
 						{
@@ -357,7 +357,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session15> fieldConfiguration =
 								new SessionFieldConfiguration<Session15>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 14);
-							break;
+							continue;
 						}
 						else if (nIndex == 15)
 						{
@@ -366,7 +366,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session16> fieldConfiguration =
 								new SessionFieldConfiguration<Session16>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 15);
-							break;
+							continue;
 						}
 						else if (nIndex == 16)
 						{
@@ -375,7 +375,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session17> fieldConfiguration =
 								new SessionFieldConfiguration<Session17>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 16);
-							break;
+							continue;
 						}
 						else if (nIndex == 17)
 						{
@@ -384,7 +384,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session18> fieldConfiguration =
 								new SessionFieldConfiguration<Session18>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 17);
-							break;
+							continue;
 						}
 						else if (nIndex == 18)
 						{
@@ -393,7 +393,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session19> fieldConfiguration =
 								new SessionFieldConfiguration<Session19>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 18);
-							break;
+							continue;
 						}
 						else if (nIndex == 19)
 						{
@@ -402,7 +402,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session20> fieldConfiguration =
 								new SessionFieldConfiguration<Session20>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 19);
-							break;
+							continue;
 						}
 						else if (nIndex == 20)
 						{
@@ -411,7 +411,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session21> fieldConfiguration =
 								new SessionFieldConfiguration<Session21>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 20);
-							break;
+							continue;
 						}
 						else if (nIndex == 21)
 						{
@@ -420,7 +420,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session22> fieldConfiguration =
 								new SessionFieldConfiguration<Session22>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 21);
-							break;
+							continue;
 						}
 						else if (nIndex == 22)
 						{
@@ -429,7 +429,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session23> fieldConfiguration =
 								new SessionFieldConfiguration<Session23>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 22);
-							break;
+							continue;
 						}
 						else if (nIndex == 23)
 						{
@@ -438,7 +438,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session24> fieldConfiguration =
 								new SessionFieldConfiguration<Session24>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 23);
-							break;
+							continue;
 						}
 						else if (nIndex == 24)
 						{
@@ -447,7 +447,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session25> fieldConfiguration =
 								new SessionFieldConfiguration<Session25>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 24);
-							break;
+							continue;
 						}
 						else if (nIndex == 25)
 						{
@@ -456,7 +456,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session26> fieldConfiguration =
 								new SessionFieldConfiguration<Session26>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 25);
-							break;
+							continue;
 						}
 						else if (nIndex == 26)
 						{
@@ -465,7 +465,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session27> fieldConfiguration =
 								new SessionFieldConfiguration<Session27>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 26);
-							break;
+							continue;
 						}
 						else if (nIndex == 27)
 						{
@@ -474,7 +474,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session28> fieldConfiguration =
 								new SessionFieldConfiguration<Session28>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 27);
-							break;
+							continue;
 						}
 						else if (nIndex == 28)
 						{
@@ -483,7 +483,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session29> fieldConfiguration =
 								new SessionFieldConfiguration<Session29>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 28);
-							break;
+							continue;
 						}
 						else if (nIndex == 29)
 						{
@@ -492,7 +492,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session30> fieldConfiguration =
 								new SessionFieldConfiguration<Session30>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 29);
-							break;
+							continue;
 						}
 						else if (nIndex == 30)
 						{
@@ -501,7 +501,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session31> fieldConfiguration =
 								new SessionFieldConfiguration<Session31>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 30);
-							break;
+							continue;
 						}
 						else if (nIndex == 31)
 						{
@@ -510,7 +510,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							SessionFieldConfiguration<Session32> fieldConfiguration =
 								new SessionFieldConfiguration<Session32>();
 							fieldConfiguration.configure(m_pConfig, sSessionKey, modelBuilder, 31);
-							break;
+							continue;
 						}
 					}
                 }
@@ -537,7 +537,7 @@ namespace TracerPlus_DotNetCore.TPCore
                             DropDownFieldConfiguration<Session1_DD> fieldConfiguration =
                                 new DropDownFieldConfiguration<Session1_DD>();
                             fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 0);
-                            break;
+                            continue;
                         }
 						else if (nIndex == 1)
 						{
@@ -547,7 +547,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session2_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session2_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 1);
-							break;
+							continue;
 						}
 						else if (nIndex == 2)
 						{
@@ -557,7 +557,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session3_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session3_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 2);
-							break;
+							continue;
 						}
 						else if (nIndex == 3)
 						{
@@ -567,7 +567,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session4_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session4_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 3);
-							break;
+							continue;
 						}
 						else if (nIndex == 4)
 						{
@@ -577,7 +577,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session5_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session5_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 4);
-							break;
+							continue;
 						}
 						else if (nIndex == 5)
 						{
@@ -587,7 +587,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session6_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session6_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 5);
-							break;
+							continue;
 						}
 						else if (nIndex == 6)
 						{
@@ -597,7 +597,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session7_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session7_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 6);
-							break;
+							continue;
 						}
 						else if (nIndex == 7)
 						{
@@ -607,7 +607,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session8_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session8_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 7);
-							break;
+							continue;
 						}
 						else if (nIndex == 8)
 						{
@@ -617,7 +617,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session9_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session9_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 8);
-							break;
+							continue;
 						}
 						else if (nIndex == 9)
 						{
@@ -627,7 +627,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session10_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session10_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 9);
-							break;
+							continue;
 						}
 						else if (nIndex == 10)
 						{
@@ -637,7 +637,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session11_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session11_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 10);
-							break;
+							continue;
 						}
 						else if (nIndex == 11)
 						{
@@ -647,7 +647,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session12_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session12_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 11);
-							break;
+							continue;
 						}
 						else if (nIndex == 12)
 						{
@@ -657,7 +657,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session13_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session13_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 12);
-							break;
+							continue;
 						}
 						else if (nIndex == 13)
 						{
@@ -667,7 +667,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session14_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session14_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 13);
-							break;
+							continue;
 						}
 						else if (nIndex == 14)
 						{
@@ -677,7 +677,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session15_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session15_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 14);
-							break;
+							continue;
 						}
 						else if (nIndex == 15)
 						{
@@ -687,7 +687,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session16_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session16_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 15);
-							break;
+							continue;
 						}
 						else if (nIndex == 16)
 						{
@@ -697,7 +697,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session17_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session17_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 16);
-							break;
+							continue;
 						}
 						else if (nIndex == 17)
 						{
@@ -707,7 +707,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session18_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session18_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 17);
-							break;
+							continue;
 						}
 						else if (nIndex == 18)
 						{
@@ -717,7 +717,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session19_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session19_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 18);
-							break;
+							continue;
 						}
 						else if (nIndex == 19)
 						{
@@ -727,7 +727,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session20_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session20_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 19);
-							break;
+							continue;
 						}
 						else if (nIndex == 20)
 						{
@@ -737,7 +737,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session21_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session21_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 20);
-							break;
+							continue;
 						}
 						else if (nIndex == 21)
 						{
@@ -747,7 +747,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session22_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session22_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 21);
-							break;
+							continue;
 						}
 						else if (nIndex == 22)
 						{
@@ -757,7 +757,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session23_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session23_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 22);
-							break;
+							continue;
 						}
 						else if (nIndex == 23)
 						{
@@ -767,7 +767,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session24_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session24_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 23);
-							break;
+							continue;
 						}
 						else if (nIndex == 24)
 						{
@@ -777,7 +777,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session25_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session25_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 24);
-							break;
+							continue;
 						}
 						else if (nIndex == 25)
 						{
@@ -787,7 +787,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session26_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session26_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 25);
-							break;
+							continue;
 						}
 						else if (nIndex == 26)
 						{
@@ -797,7 +797,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session27_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session27_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 26);
-							break;
+							continue;
 						}
 						else if (nIndex == 27)
 						{
@@ -807,7 +807,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session28_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session28_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 27);
-							break;
+							continue;
 						}
 						else if (nIndex == 28)
 						{
@@ -817,7 +817,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session29_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session29_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 28);
-							break;
+							continue;
 						}
 						else if (nIndex == 29)
 						{
@@ -827,7 +827,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session30_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session30_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 29);
-							break;
+							continue;
 						}
 						else if (nIndex == 30)
 						{
@@ -837,7 +837,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session31_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session31_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 30);
-							break;
+							continue;
 						}
 						else if (nIndex == 31)
 						{
@@ -847,7 +847,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							DropDownFieldConfiguration<Session32_DD> fieldConfiguration =
 								new DropDownFieldConfiguration<Session32_DD>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyDD, modelBuilder, 31);
-							break;
+							continue;
 						}
 					}
                 }
@@ -873,7 +873,7 @@ namespace TracerPlus_DotNetCore.TPCore
                             BlobFieldConfiguration<Session1_Blob> fieldConfiguration =
                                 new BlobFieldConfiguration<Session1_Blob>();
                             fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 0);
-                            break;
+                            continue;
                         }
 						else if (nIndex == 1)
 						{
@@ -882,7 +882,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session2_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session2_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 1);
-							break;
+							continue;
 						}
 						else if (nIndex == 2)
 						{
@@ -891,7 +891,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session3_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session3_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 2);
-							break;
+							continue;
 						}
 						else if (nIndex == 3)
 						{
@@ -900,7 +900,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session4_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session4_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 3);
-							break;
+							continue;
 						}
 						else if (nIndex == 4)
 						{
@@ -909,7 +909,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session5_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session5_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 4);
-							break;
+							continue;
 						}
 						else if (nIndex == 5)
 						{
@@ -918,7 +918,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session6_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session6_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 5);
-							break;
+							continue;
 						}
 						else if (nIndex == 6)
 						{
@@ -927,7 +927,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session7_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session7_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 6);
-							break;
+							continue;
 						}
 						else if (nIndex == 7)
 						{
@@ -936,7 +936,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session8_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session8_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 7);
-							break;
+							continue;
 						}
 						else if (nIndex == 8)
 						{
@@ -945,7 +945,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session9_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session9_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 8);
-							break;
+							continue;
 						}
 						else if (nIndex == 9)
 						{
@@ -954,7 +954,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session10_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session10_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 9);
-							break;
+							continue;
 						}
 						else if (nIndex == 10)
 						{
@@ -963,7 +963,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session11_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session11_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 10);
-							break;
+							continue;
 						}
 						else if (nIndex == 11)
 						{
@@ -972,7 +972,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session12_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session12_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 11);
-							break;
+							continue;
 						}
 						else if (nIndex == 12)
 						{
@@ -981,7 +981,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session13_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session13_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 12);
-							break;
+							continue;
 						}
 						else if (nIndex == 13)
 						{
@@ -990,7 +990,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session14_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session14_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 13);
-							break;
+							continue;
 						}
 						else if (nIndex == 14)
 						{
@@ -999,7 +999,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session15_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session15_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 14);
-							break;
+							continue;
 						}
 						else if (nIndex == 15)
 						{
@@ -1008,7 +1008,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session16_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session16_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 15);
-							break;
+							continue;
 						}
 						else if (nIndex == 16)
 						{
@@ -1017,7 +1017,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session17_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session17_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 16);
-							break;
+							continue;
 						}
 						else if (nIndex == 17)
 						{
@@ -1026,7 +1026,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session18_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session18_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 17);
-							break;
+							continue;
 						}
 						else if (nIndex == 18)
 						{
@@ -1035,7 +1035,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session19_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session19_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 18);
-							break;
+							continue;
 						}
 						else if (nIndex == 19)
 						{
@@ -1044,7 +1044,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session20_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session20_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 19);
-							break;
+							continue;
 						}
 						else if (nIndex == 20)
 						{
@@ -1053,7 +1053,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session21_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session21_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 20);
-							break;
+							continue;
 						}
 						else if (nIndex == 21)
 						{
@@ -1062,7 +1062,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session22_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session22_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 21);
-							break;
+							continue;
 						}
 						else if (nIndex == 22)
 						{
@@ -1071,7 +1071,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session23_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session23_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 22);
-							break;
+							continue;
 						}
 						else if (nIndex == 23)
 						{
@@ -1080,7 +1080,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session24_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session24_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 23);
-							break;
+							continue;
 						}
 						else if (nIndex == 24)
 						{
@@ -1089,7 +1089,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session25_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session25_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 24);
-							break;
+							continue;
 						}
 						else if (nIndex == 25)
 						{
@@ -1098,7 +1098,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session26_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session26_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 25);
-							break;
+							continue;
 						}
 						else if (nIndex == 26)
 						{
@@ -1107,7 +1107,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session27_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session27_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 26);
-							break;
+							continue;
 						}
 						else if (nIndex == 27)
 						{
@@ -1116,7 +1116,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session28_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session28_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 27);
-							break;
+							continue;
 						}
 						else if (nIndex == 28)
 						{
@@ -1125,7 +1125,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session29_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session29_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 28);
-							break;
+							continue;
 						}
 						else if (nIndex == 29)
 						{
@@ -1134,7 +1134,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session30_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session30_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 29);
-							break;
+							continue;
 						}
 						else if (nIndex == 30)
 						{
@@ -1143,7 +1143,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session31_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session31_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 30);
-							break;
+							continue;
 						}
 						else if (nIndex == 31)
 						{
@@ -1152,7 +1152,7 @@ namespace TracerPlus_DotNetCore.TPCore
 							BlobFieldConfiguration<Session32_Blob> fieldConfiguration =
 								new BlobFieldConfiguration<Session32_Blob>();
 							fieldConfiguration.configure(m_pConfig, sSessionKeyBlob, modelBuilder, 31);
-							break;
+							continue;
 						}
 					}
                 }
