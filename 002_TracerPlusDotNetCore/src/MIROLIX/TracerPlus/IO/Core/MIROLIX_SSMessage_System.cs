@@ -532,6 +532,7 @@ namespace MIROLIX.TracerPlus.IO.Core
 				XMLWriter.WriteAttributeString("d_id", DeviceID );
 				XMLWriter.WriteAttributeString("d_subid", SubscriptionID );
 				XMLWriter.WriteAttributeString("d_reg", DeviceRegistrationCode );
+				XMLWriter.WriteAttributeString("cr_id", CreatorID );
 				XMLWriter.WriteAttributeString("d_scrnw", DeviceScreenWidth.ToString() );
 				XMLWriter.WriteAttributeString("d_scrnh", DeviceScreenHeight.ToString() );
 				// Boolean.GetHashCode gives 1 for true and 0 for false, so these flags go out as

@@ -274,8 +274,10 @@ namespace MIROLIX.TracerPlus.IO.Core
                 pHeaderMsg.PendingMsgLength = Length;
 
 
-                pHeaderMsg.createMessage();
-
+                if( !pHeaderMsg.createMessage() )
+                {
+                    pHeaderMsg = null;
+                }
             }
             catch( Exception e )
             {

@@ -239,7 +239,6 @@ namespace MIROLIX.TracerPlus.IO.Core
                     {
                     }
                 }
-                bSuccess = true;
             }
             catch (Exception ex)
             {

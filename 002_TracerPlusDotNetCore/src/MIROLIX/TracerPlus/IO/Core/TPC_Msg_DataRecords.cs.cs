@@ -315,6 +315,10 @@ namespace MIROLIX.TracerPlus.IO.Core
 						xmlMsg.WriteStartElement("updatefields");
 						foreach (DataColumn colUpd in UpdateFields)
 						{
+							// Reset for every key so a key that is not a column sends no value of
+							// the previous one.
+							sValue = "";
+							nFieldIndex = -1;
 							col = DataRows.Columns[colUpd.ColumnName];
 							if (col != null)
 							{
@@ -609,6 +613,7 @@ namespace MIROLIX.TracerPlus.IO.Core
 				var sTPDataTableType = "";
 				var sSessionIndex = "";
 				var sDDFieldIndex = "";
+				var bParsed = true;
 				// The message is scanned element by element. "flds" has to come before "recs"
 				// because the record parser relies on the columns already created.
 				while( XMLReader.Read() )
@@ -632,16 +637,42 @@ namespace MIROLIX.TracerPlus.IO.Core
 						}
 						else if( XMLReader.Name.Equals( "flds" ) )
 						{
-							_processFieldsElement( XMLReader );
+							bParsed &= _processFieldsElement( XMLReader );
 						}
 						else if( XMLReader.Name.Equals( "recs" ) )
 						{
-							_processRecordsElement( XMLReader );
+							bParsed &= _processRecordsElement( XMLReader );
 						}
 					}
 				}
 
-				bIsMove = true;
+				// A missing or non-numeric option keeps its default.
+				try
+				{
+					TPDataTableType = (eTPC_TPDataTableType)Convert.ToInt32( sTPDataTableType );
+				}
+				catch
+				{
+					TPDataTableType = eTPC_TPDataTableType.Session;
+				}
+				try
+				{
+					SessionIndex = Convert.ToInt32( sSessionIndex );
+				}
+				catch
+				{
+					SessionIndex = -1;
+				}
+				try
+				{
+					DropDownFieldIndex = Convert.ToInt32( sDDFieldIndex );
+				}
+				catch
+				{
+					DropDownFieldIndex = -1;
+				}
+
+				bIsMove = bParsed;
 			}
 			catch( Exception e )
 			{
@@ -668,6 +699,8 @@ namespace MIROLIX.TracerPlus.IO.Core
 					return false;
 				}
 
+				// An empty field list is a valid message with no columns.
+				bRet = true;
 				var bFound = xmlFields.ReadToFollowing( "fn" );
 				while( bFound )
 				{
@@ -698,7 +731,6 @@ namespace MIROLIX.TracerPlus.IO.Core
 					{
 						aDbCol.ExtendedProperties.Add( "fieldindex", nFieldIndex );
 					}
-					bRet = true;
 
 					// Read through to the next field name field
 
@@ -1036,12 +1068,25 @@ namespace MIROLIX.TracerPlus.IO.Core
 						sRetVal += ",";
 					}
 
-					// The field index is used as a column position in the row, so it has to match
-					// that column's place in DataRows.
+					// The key value comes from the row's column carrying the same field index; with
+					// no such column the row gets no key value and so a placeholder id.
 					int nFI = (int)col.ExtendedProperties["fieldindex"];
+					DataColumn pKeyCol = null;
+					foreach (DataColumn pRowCol in pInsertedRow.Table.Columns)
+					{
+						if (pRowCol.ExtendedProperties.Contains("fieldindex") && (int)pRowCol.ExtendedProperties["fieldindex"] == nFI)
+						{
+							pKeyCol = pRowCol;
+							break;
+						}
+					}
+					if (pKeyCol == null)
+					{
+						sRetVal = "";
+						break;
+					}
 
-					// Values are concatenated without JSON escaping.
-					sRetVal += "{\"name\":\"" + col.ColumnName + "\", \"value\":\"" + pInsertedRow[nFI] + "\",\"f_idx\":\"" + col.ExtendedProperties["fieldindex"] + "\", \"returnfield\":-1 }";
+					sRetVal += "{\"name\":\"" + col.ColumnName + "\", \"value\":\"" + HttpUtility.JavaScriptStringEncode(Convert.ToString(pInsertedRow[pKeyCol])) + "\",\"f_idx\":\"" + col.ExtendedProperties["fieldindex"] + "\", \"returnfield\":-1 }";
 				}
 				if (!string.IsNullOrEmpty(sRetVal))
 				{
@@ -1050,7 +1095,7 @@ namespace MIROLIX.TracerPlus.IO.Core
 			}
 			catch (Exception e)
 			{
-				EventLogger.logException(e);
+				writeExceptionToLog(e);
 				sRetVal = "";
 			}
 

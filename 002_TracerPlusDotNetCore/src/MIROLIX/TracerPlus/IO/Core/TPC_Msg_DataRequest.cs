@@ -366,8 +366,9 @@ namespace MIROLIX.TracerPlus.IO.Core
 
                 // no elements at this level...
                 bRetVal = XMLReader.ReadToFollowing("msg");
-                // Each step runs only if the previous one succeeded. A missing msg, md, opts or
-                // syncdir leaves bRetVal false, and the required and optional reads are skipped.
+                // Each step runs only if the previous one succeeded. A missing msg, md, opts,
+                // syncdir or flds leaves bRetVal false, the later reads are skipped and the
+                // message is reported as not parsed.
                 if (bRetVal)
                 {
                     bRetVal = XMLReader.ReadToFollowing("md");
@@ -495,7 +496,9 @@ namespace MIROLIX.TracerPlus.IO.Core
                 }
                 if (bRetVal)
                 {
-                    for (bool bFieldRead = XMLReader.ReadToFollowing("fn"); bFieldRead; bFieldRead = XMLReader.ReadToNextSibling("fn"))
+                    // Only fn elements inside flds are sync fields; an empty flds has none, and
+                    // the update or delete field names after it are not taken.
+                    for (bool bFieldRead = XMLReader.ReadToDescendant("fn"); bFieldRead; bFieldRead = XMLReader.ReadToNextSibling("fn"))
                     {
                         if (!bFieldRead) break;
 
@@ -528,10 +531,8 @@ namespace MIROLIX.TracerPlus.IO.Core
 
                 if (bRetVal)
                 {
-                    // If filterfields is missing, bRetVal is false here, but the unconditional
-                    // assignment below still returns true.
-                    bRetVal = XMLReader.ReadToFollowing("filterfields");
-                    if (bRetVal)
+                    // filterfields is optional; without it the filter list stays empty.
+                    if (XMLReader.ReadToFollowing("filterfields"))
                     {
                         string sFilterType = "AND";
                         // With no attributes on filterfields, FilterType is left as is and no
@@ -599,9 +600,6 @@ namespace MIROLIX.TracerPlus.IO.Core
                         }
                     }
                 }
-                // This overrides every earlier false, so any run that does not throw reports
-                // success.
-                bRetVal = true;
             }
             catch (Exception pEx)
             {

@@ -213,6 +213,14 @@ namespace MIROLIX.TracerPlus.IO.Core
                     string sType = XMLReader.ReadElementString("dttype");
                     try
                     {
+                        TPDataTableType = (eTPC_TPDataTableType)Convert.ToInt32(sType);
+                    }
+                    catch
+                    {
+                        TPDataTableType = eTPC_TPDataTableType.Session;
+                    }
+                    try
+                    {
                         string sSessionIdx = XMLReader.ReadElementString("s_idx");
                         SessionIndex = Convert.ToInt32(sSessionIdx);
                     }
@@ -307,7 +315,6 @@ namespace MIROLIX.TracerPlus.IO.Core
                         addSyncField(sValue,nIndex,eType);
                     }
                 }
-                bSuccess = true;
             }
             catch (Exception pEx)
             {

@@ -141,8 +141,8 @@ namespace MIROLIX.TracerPlus.IO.Core
 					return false;
 				}
 				
-				// Elements are located in a fixed order. Once any one is missing, everything after
-				// it is skipped, but the method still returns true.
+				// Elements are located in a fixed order. Once msg, md, opts or dttype is missing,
+				// everything after it is skipped and the method returns false.
 				bIsMove = XMLReader.ReadToFollowing("msg");
 				if (bIsMove)
                 {
@@ -194,12 +194,8 @@ namespace MIROLIX.TracerPlus.IO.Core
                 {
 					// The reader may already be sitting on "filterfields" after reading "dd_idx",
 					// and searching again would skip past it.
-					if (XMLReader.Name != "filterfields")
-					{
-						bIsMove = XMLReader.ReadToFollowing("filterfields");
-					}
-
-					if (bIsMove)
+					// filterfields is optional; without it the filter list stays empty.
+					if (XMLReader.Name == "filterfields" || XMLReader.ReadToFollowing("filterfields"))
 					{
 
 						var strFilterType = XMLReader.GetAttribute("filtertype");
@@ -277,10 +273,6 @@ namespace MIROLIX.TracerPlus.IO.Core
 					}
 				}
 
-
-				// Returns true even when some elements are missing; it is false only if an
-				// exception is thrown.
-				bIsMove = true;
 			}
 			catch( Exception e )
 			{

@@ -50,6 +50,7 @@ namespace MIROLIX.TracerPlus.IO.Core
                 writer.WriteStartElement("md");
                 writer.WriteElementString("prof_id", ProfileID.ToString());
                 writer.WriteElementString("proc_id", ProcessID.ToString());
+                writer.WriteElementString("s_idx", SessionIndex.ToString());
 
                 // Filters must be written inside the md element, since the reader looks for them
                 // as children there.
@@ -119,10 +120,10 @@ namespace MIROLIX.TracerPlus.IO.Core
                             bRetVal = true;
                         }
 
-                        // ReadElementString moves the reader past the element, so this test sees
-                        // the next node; a proc_id right after prof_id is read in the same pass,
-                        // but anything after proc_id waits for the next Read, which may step over
-                        // it.
+                        // ReadElementString moves the reader past the element, so each test below
+                        // sees the node the one before it left: prof_id, proc_id, s_idx and filters
+                        // in the order createMessage writes them are read in the same pass, but an
+                        // element out of that order waits for the next Read, which may step over it.
                         if (XMLReader.Name.Equals("proc_id"))
                         {
                             try

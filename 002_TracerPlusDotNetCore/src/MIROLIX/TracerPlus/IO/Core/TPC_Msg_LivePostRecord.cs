@@ -108,6 +108,7 @@ namespace MIROLIX.TracerPlus.IO.Core
                 // proc_id carries SessionIndex here, not ProcessId, so it always matches s_idx.
                 xmlMessage.WriteElementString("proc_id", this.SessionIndex.ToString());
                 xmlMessage.WriteElementString("s_idx", this.SessionIndex.ToString());
+                xmlMessage.WriteElementString("re", this.IsRecordEdit.ToString());
 
                 this._addFiltersToMessage(xmlMessage);
 
@@ -188,6 +189,10 @@ namespace MIROLIX.TracerPlus.IO.Core
                         xmlMessage.WriteStartElement("updatefields");
                         foreach (DataColumn updFld in this.UpdateFields)
                         {
+                            // Reset for every key so a key that is not a column sends no value of
+                            // the previous one.
+                            sValue = "";
+                            nFldOrdinal = -1;
                             colFld = this.DataRows.Columns[updFld.ColumnName];
                             if (colFld != null)
                             {
@@ -336,8 +341,7 @@ namespace MIROLIX.TracerPlus.IO.Core
         /// </summary>
         public override bool processMessage()
         {
-            // Nothing here sets this to true, so the method returns false even after a clean
-            // parse.
+            // True once the whole message is read and the filters, fields and records parsed.
             bool bSuccess = false;
             try
             {
@@ -345,7 +349,7 @@ namespace MIROLIX.TracerPlus.IO.Core
                 {
                     this.TPSyncClient.NextExpectedMessage = null;
                 }
-                string sSessionIndex = "";
+                bool bParsed = true;
                 while (this.XMLReader.Read())
                 {
                     switch (this.XMLReader.NodeType)
@@ -354,9 +358,15 @@ namespace MIROLIX.TracerPlus.IO.Core
                             {
                                 if (this.XMLReader.Name.Equals("s_idx"))
                                 {
-                                    // The session index is read into a local and not stored on the
-                                    // message.
-                                    sSessionIndex = this.XMLReader.ReadString();
+                                    try
+                                    {
+                                        string sSessionIndex = this.XMLReader.ReadString();
+                                        this.SessionIndex = Convert.ToInt32(sSessionIndex);
+                                    }
+                                    catch
+                                    {
+                                        this.SessionIndex = -1;
+                                    }
                                 }
                                 else if (this.XMLReader.Name.Equals("re"))
                                 {
@@ -372,15 +382,15 @@ namespace MIROLIX.TracerPlus.IO.Core
                                 }
                                 else if (this.XMLReader.Name.Equals("filters"))
                                 {
-                                    this._processSyncFiltersElement(this.XMLReader);
+                                    bParsed &= this._processSyncFiltersElement(this.XMLReader);
                                 }
                                 else if (this.XMLReader.Name.Equals("flds"))
                                 {
-                                    this._processFieldsElement(this.XMLReader);
+                                    bParsed &= this._processFieldsElement(this.XMLReader);
                                 }
                                 else if (this.XMLReader.Name.Equals("recs"))
                                 {
-                                    this._processRecordsElement(this.XMLReader);
+                                    bParsed &= this._processRecordsElement(this.XMLReader);
                                 }
                                 else if (this.XMLReader.Name.Equals("prof_id"))
                                 {
@@ -410,6 +420,7 @@ namespace MIROLIX.TracerPlus.IO.Core
                             break;
                     }
                 }
+                bSuccess = bParsed;
             }
             catch (Exception ex)
             {

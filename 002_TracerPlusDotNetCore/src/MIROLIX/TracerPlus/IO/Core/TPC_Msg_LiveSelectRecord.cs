@@ -102,6 +102,21 @@ namespace MIROLIX.TracerPlus.IO.Core
                         bRetVal = true;
                         bReInterpret = true;
                     }
+                    else if (XMLReader.Name.Equals("proc_cnt"))
+                    {
+                        try
+                        {
+                            string szXml = XMLReader.ReadElementString("proc_cnt");
+                            ProcessCount = Convert.ToInt32(szXml);
+                        }
+                        catch
+                        {
+                            ProcessCount = 0;
+                        }
+
+                        bRetVal = true;
+                        bReInterpret = true;
+                    }
                     else if (XMLReader.Name.Equals("s_idx"))
                     {
                         try
@@ -204,6 +219,7 @@ namespace MIROLIX.TracerPlus.IO.Core
                 writer.WriteElementString("prof_id", ProfileID.ToString());
                 writer.WriteElementString("proc_id", ProcessID.ToString());
                 writer.WriteElementString("proc_cnt", ProcessCount.ToString());
+                writer.WriteElementString("s_idx", SessionIndex.ToString());
 
                 // Lowercased to "true" or "false" so the parser's check for "true" accepts it;
                 // "True" would not be accepted.

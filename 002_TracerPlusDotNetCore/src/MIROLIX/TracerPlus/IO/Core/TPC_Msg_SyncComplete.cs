@@ -90,8 +90,8 @@ namespace MIROLIX.TracerPlus.IO.Core
         }
 
         /// <summary>
-        /// Reads the res element; a missing msg, md or res element leaves the defaults and still
-        /// returns true.
+        /// Reads the res element; a missing msg, md or res element leaves the defaults and returns
+        /// false.
         /// </summary>
         public override bool processMessage()
         {
@@ -149,8 +149,6 @@ namespace MIROLIX.TracerPlus.IO.Core
                     {
                     }
                 }
-
-                bSuccess = true;
             }
             catch (Exception ex)
             {

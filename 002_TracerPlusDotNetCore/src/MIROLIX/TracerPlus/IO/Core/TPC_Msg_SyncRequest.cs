@@ -422,6 +422,20 @@ namespace MIROLIX.TracerPlus.IO.Core
                         bRetVal = true;
                         bReadMore = true;
                     }
+                    else if (XMLReader.Name.Equals("proc_cnt"))
+                    {
+                        try
+                        {
+                            string sCount = XMLReader.ReadElementString("proc_cnt");
+                            ProcessCount = Convert.ToInt32(sCount);
+                        }
+                        catch
+                        {
+                            ProcessCount = 0;
+                        }
+                        bRetVal = true;
+                        bReadMore = true;
+                    }
                     else if (XMLReader.Name.Equals("filters"))
                     {
                         _loadSyncFiltersFromXml();
