@@ -181,10 +181,12 @@ namespace TPCore_Wrapper
         {
             get
             {
+                // The engine takes the folder of the database file; without a configured data
+                // path this is the default AppDataPath.
                 if ( String.IsNullOrEmpty( DataPathWithFileName ) )
                     return "";
                 else
-                    return String.Format( "/databasepath=\"{0}\"", AppDataPath );
+                    return String.Format( "/databasepath=\"{0}\"", Path.GetDirectoryName( DataPathWithFileName ) );
             }
         }
 
@@ -367,6 +369,14 @@ namespace TPCore_Wrapper
         {
             try
             {
+                // The previous watcher stops and lets go of its folder before a new one is made.
+                if ( m_watcher != null )
+                {
+                    m_watcher.EnableRaisingEvents = false;
+                    m_watcher.Dispose();
+                    m_watcher = null;
+                }
+
                 if ( String.IsNullOrEmpty( ProjectSystemInfoSystemPath ) )
                     return;
 

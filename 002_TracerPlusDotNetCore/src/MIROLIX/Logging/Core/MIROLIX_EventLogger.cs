@@ -213,8 +213,14 @@ namespace MIROLIX.Logging.Core
         private void _logMessage(object pMsg)
         {
             string msg = (string)pMsg;
+            // One message at a time: writes, stream creation and rollover share this logger's
+            // stream and listener.
+            lock (m_lEventLoggerLock)
             try
             {
+                // This logger's file listener is registered before the write, so the first
+                // message after start or after a rollover reaches the file too.
+                TextWriterTraceListener pFileListener = TraceListener;
                 // This writes to every listener registered with Trace, not only the one this
                 // logger created.
                 foreach (TraceListener pStream in Trace.Listeners)
@@ -246,18 +252,19 @@ namespace MIROLIX.Logging.Core
                 //rename the file with a new timestamp and start a new log file.
                 if (LogFileInfo.Length > LONG_MEGABYTES)
                 {
-                    //Close the listener object
+                    //Close this logger's listener object and take it out of the Trace listeners
                     foreach (TraceListener pStream in Trace.Listeners)
                     {
                         try
                         {
-                            if (pStream != null)
+                            if ((pStream != null) && (pStream == m_pTraceListener))
                             {
                                 pStream.Close();
                             }
                         }
                         catch (System.Exception) { }
                     }
+                    Trace.Listeners.Remove(m_pTraceListener);
 
                     //Get the renamed log file path
                     string sNewFileWithPath = MIROLIX_GenHelper_Core.MakeDirEndInSlash(LogFilepath)
@@ -265,11 +272,12 @@ namespace MIROLIX.Logging.Core
                         + DateTime.Now.ToString(DATETIME_FORMAT) + ".txt";
                     //Close the file stream.
                     LogFileStream.Close();
-                    //Rename the current log file.
-                    File.Move(LogFilenameWithPath, sNewFileWithPath);
-                    //Reset the member objects.
+                    //Reset the member objects, so a failed rename still leaves the next message
+                    //a new stream and listener on the current log file.
                     m_pFileStream = null;
                     m_pTraceListener = null;
+                    //Rename the current log file.
+                    File.Move(LogFilenameWithPath, sNewFileWithPath);
                 }
             }
             catch (System.Exception)
