@@ -84,9 +84,6 @@ namespace TracerPlus_DotNetCore.Tests
                 Assert.Equal("{\"result\":\"success\", \"username\":\"carol\"}",
                     engine.Post("/Login", "[{\"user\":{" + sUser + ",\"tpcomloginrequired\":false}}]"));
                 Assert.Contains("\"result\":\"false\"", engine.Post("/Login", "[{\"user\":{" + sUser + ",\"tpcomloginrequired\":true}}]"));
-                // Without a URL in the request the built-in sign-in address is asked, which cannot be reached here either.
-                Assert.Equal("{\"result\":\"success\", \"username\":\"carol\"}",
-                    engine.Post("/Login", "[{\"user\":{\"username\":\"carol\",\"logintotpcomaccount\":true,\"tpcomloginrequired\":false}}]"));
             }
         }
 

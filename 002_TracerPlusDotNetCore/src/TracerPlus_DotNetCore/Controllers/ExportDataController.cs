@@ -49,16 +49,6 @@ namespace TracerPlus_DotNetCore.Controllers
             m_pTPConfig = pTPConfig;
         }
 
-        private static bool isInExportPath(string sExportPath, string filePath)
-        {
-            string sBase = Path.GetFullPath(String.IsNullOrEmpty(sExportPath) ? "." : sExportPath);
-            if (!sBase.EndsWith(Path.DirectorySeparatorChar.ToString()))
-            {
-                sBase += Path.DirectorySeparatorChar;
-            }
-            return Path.GetFullPath(filePath).StartsWith(sBase, StringComparison.Ordinal);
-        }
-
         public IActionResult Index()
         {
             return View();
@@ -132,7 +122,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     aListOfRowsToWrite = aListOfRowsFromSql.GetRange(0, Math.Min(5, aListOfRowsFromSql.Count));
                 }
 
-                if (aListOfRowsToWrite != null && aListOfRowsToWrite.Count > 0 && isInExportPath(sPath, Path.Combine(sPath, sFilename)))
+                if (aListOfRowsToWrite != null && aListOfRowsToWrite.Count > 0 && ProjectFileController.isInFolder(sPath, Path.Combine(sPath, sFilename)))
                 {
                     _createDirectoryForExport(sPath);
                     sPath = Path.Combine(sPath, sFilename);

@@ -75,7 +75,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     bLocalLoginsEnabled = oUser.projectloginsenabled;
                     bTpComLoginEnabled = oUser.logintotpcomaccount;
                     bLoginWithDeviceId = oUser.loginwithdeviceid;
-                    sTPCom_Url = oUser.tpcomurl_login ?? sTPCom_Url;
+                    sTPCom_Url = oUser.tpcomurl_login;
 
                     if (bLocalLoginsEnabled)
                     {

@@ -26,16 +26,6 @@ namespace TracerPlus_DotNetCore.Controllers
             m_pEventLogger = pLogger;
         }
 
-        private bool isInProjectPath(string filePath)
-        {
-            string sBase = System.IO.Path.GetFullPath(String.IsNullOrEmpty(m_sProjectPath) ? "." : m_sProjectPath);
-            if (!sBase.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
-            {
-                sBase += System.IO.Path.DirectorySeparatorChar;
-            }
-            return System.IO.Path.GetFullPath(filePath).StartsWith(sBase, StringComparison.Ordinal);
-        }
-
         public IActionResult Index()
         {
             return View();
@@ -62,7 +52,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     {
                         sFilePath = sFilePath.Replace("/system/", "/Messages/");
                     }
-                    if(!isInProjectPath(sFilePath))
+                    if(!ProjectFileController.isInFolder(m_sProjectPath, sFilePath))
                     {
                         throw new System.IO.FileNotFoundException("The report file is not in the project folder.", value[2].message.report);
                     }

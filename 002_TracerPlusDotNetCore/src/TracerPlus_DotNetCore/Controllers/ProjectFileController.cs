@@ -23,7 +23,12 @@ namespace TracerPlus_DotNetCore.Controllers
 
         private bool isInProjectPath(string filePath)
         {
-            string sBase = Path.GetFullPath(String.IsNullOrEmpty(m_sProjectPath) ? "." : m_sProjectPath);
+            return isInFolder(m_sProjectPath, filePath);
+        }
+
+        internal static bool isInFolder(string sFolder, string filePath)
+        {
+            string sBase = Path.GetFullPath(String.IsNullOrEmpty(sFolder) ? "." : sFolder);
             if (!sBase.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
                 sBase += Path.DirectorySeparatorChar;

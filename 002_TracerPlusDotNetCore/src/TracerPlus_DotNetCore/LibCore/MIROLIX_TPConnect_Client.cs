@@ -155,8 +155,7 @@ namespace MIROLIX.TracerPlus.Connect.Core
                     byte[] aBody = new byte[pMsg.Length];
                     m_pStream.ReadExactly(aBody, 0, aBody.Length);
                     pMsg.load(aBody, aBody.Length);
-                    // Some messages report false even after a clean parse, so the caller judges
-                    // the message by its type and content.
+                    // The caller judges the message by its type and content.
                     pMsg.processMessage();
                 }
             }
@@ -497,8 +496,7 @@ namespace MIROLIX.TracerPlus.Connect.Core
         /// <summary>
         /// Writes the host's records into the local session table, applying the update type of
         /// the data request that announced them. The session and table type are taken from that
-        /// request, as a received data records message does not keep its own. Drop down tables
-        /// are not kept locally.
+        /// request. Drop down tables are not kept locally.
         /// </summary>
         private bool _writeSessionRecords(TPC_Msg_DataRecords pRecords, TPC_Msg_DataRequest pProcess)
         {
