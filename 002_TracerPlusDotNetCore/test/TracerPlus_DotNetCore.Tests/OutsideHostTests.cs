@@ -95,25 +95,6 @@ namespace TracerPlus_DotNetCore.Tests
             return File.ReadAllText(sPath);
         }
 
-        [Fact]
-        public void Print_SendsReportMergedWithSessionRowsOrPostedFields_ToPrinter()
-        {
-            using (Engine engine = DataTests.EngineWithRecords())
-            {
-                string sFolder = Path.Combine(engine.Root, "printed");
-                using (StandIn printer = new StandIn("printer/printer.py", sFolder))
-                {
-                    WriteReport(engine, "stock.txt", "[FormatHeader]\nSTOCK {DB:Field1}\n[RecordBody]\n{DB:Field1} x {DB:Field2}\n[FormatFooter]\nEND\n");
-                    string sPrinter = "{\"printer\":{\"systemfolder\":\"/system\",\"report\":\"stock.txt\",\"ipaddr\":\"127.0.0.1\",\"port\":" + printer.Port + "}}";
-
-                    engine.Post("/Print", ReportRequest(0, sPrinter, "{}", ROW_FIELDS));
-                    Assert.Equal("STOCK apple\napple x 3\npear x 10\nplum x 7\nEND\n", Delivered(Path.Combine(sFolder, "print-1.txt")));
-                    engine.Post("/Print", ReportRequest(-1, sPrinter, "{}", POSTED_FIELDS));
-                    Assert.Equal("STOCK kiwi\nkiwi x 42\nEND\n", Delivered(Path.Combine(sFolder, "print-2.txt")));
-                }
-            }
-        }
-
         /// <summary>A loopback port that nothing listens on.</summary>
         static int ClosedPort()
         {
@@ -125,23 +106,28 @@ namespace TracerPlus_DotNetCore.Tests
         }
 
         [Fact]
-        public void Print_ReportOutsideProjectMissingOrPrinterDown_AnswersTheError_AndPrintsNothing()
+        public void Print_SendsReportMergedWithSessionRowsOrPostedFields_ToPrinter_AndAnswersErrors()
         {
             using (Engine engine = DataTests.EngineWithRecords())
             {
                 string sFolder = Path.Combine(engine.Root, "printed");
                 using (StandIn printer = new StandIn("printer/printer.py", sFolder))
                 {
-                    WriteReport(engine, "stock.txt", "{DB:Field1}\n");
+                    WriteReport(engine, "stock.txt", "[FormatHeader]\nSTOCK {DB:Field1}\n[RecordBody]\n{DB:Field1} x {DB:Field2}\n[FormatFooter]\nEND\n");
                     File.WriteAllText(Path.Combine(engine.Root, "outside.txt"), "outside\n");
-                    string sPrinter = "{\"printer\":{\"systemfolder\":\"/system\",\"report\":\"{0}\",\"ipaddr\":\"127.0.0.1\",\"port\":{1}}}";
+                    Func<string, int, string> Printer = (sReport, nPort) =>
+                        "{\"printer\":{\"systemfolder\":\"/system\",\"report\":\"" + sReport + "\",\"ipaddr\":\"127.0.0.1\",\"port\":" + nPort + "}}";
 
-                    Assert.NotEqual("", engine.Post("/Print", ReportRequest(0, sPrinter.Replace("{0}", "../../outside.txt").Replace("{1}", printer.Port.ToString()), "{}", ROW_FIELDS)));
-                    Assert.NotEqual("", engine.Post("/Print", ReportRequest(0, sPrinter.Replace("{0}", "missing.txt").Replace("{1}", printer.Port.ToString()), "{}", ROW_FIELDS)));
-                    Assert.NotEqual("", engine.Post("/Print", ReportRequest(0, sPrinter.Replace("{0}", "stock.txt").Replace("{1}", ClosedPort().ToString()), "{}", ROW_FIELDS)));
+                    // A report outside the project, a missing report and a printer that is down answer their error.
+                    Assert.NotEqual("", engine.Post("/Print", ReportRequest(0, Printer("../../outside.txt", printer.Port), "{}", ROW_FIELDS)));
+                    Assert.NotEqual("", engine.Post("/Print", ReportRequest(0, Printer("missing.txt", printer.Port), "{}", ROW_FIELDS)));
+                    Assert.NotEqual("", engine.Post("/Print", ReportRequest(0, Printer("stock.txt", ClosedPort()), "{}", ROW_FIELDS)));
+
                     // The first thing the printer receives is the good report.
-                    Assert.Equal("", engine.Post("/Print", ReportRequest(0, sPrinter.Replace("{0}", "stock.txt").Replace("{1}", printer.Port.ToString()), "{}", ROW_FIELDS)));
-                    Assert.Equal("apple\npear\nplum\n", Delivered(Path.Combine(sFolder, "print-1.txt")));
+                    Assert.Equal("", engine.Post("/Print", ReportRequest(0, Printer("stock.txt", printer.Port), "{}", ROW_FIELDS)));
+                    Assert.Equal("STOCK apple\napple x 3\npear x 10\nplum x 7\nEND\n", Delivered(Path.Combine(sFolder, "print-1.txt")));
+                    engine.Post("/Print", ReportRequest(-1, Printer("stock.txt", printer.Port), "{}", POSTED_FIELDS));
+                    Assert.Equal("STOCK kiwi\nkiwi x 42\nEND\n", Delivered(Path.Combine(sFolder, "print-2.txt")));
                 }
             }
         }
