@@ -338,7 +338,7 @@ namespace TPCore_Wrapper
 
         private bool _initDirectories()
         {
-            bool os = true;
+            bool fSuccess = true;
 
             // Each folder is created only if missing. The first failure stops the rest, is logged,
             // and makes the method return false.
@@ -359,10 +359,10 @@ namespace TPCore_Wrapper
             catch ( Exception ex )
             {
                 EventLogger.logException( ex );
-                os = false;
+                fSuccess = false;
             }
 
-            return os;
+            return fSuccess;
         }
 
         private void _initProjectWatcher()
