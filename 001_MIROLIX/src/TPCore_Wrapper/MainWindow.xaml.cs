@@ -37,15 +37,15 @@ namespace TPCore_Wrapper
                 {
                     // Initialize
                     m_pEventLogger = new MIROLIX_EventLogger();
-                    String sProjectPath = "";
+                    String sLogPath = "";
 
                     // Set log filepath
-                    sProjectPath = System.Environment.GetFolderPath( System.Environment.SpecialFolder.CommonApplicationData );
-                    sProjectPath = Path.Combine( sProjectPath, Properties.Resources.SUBDIR_APPDATA_COMPANY );
+                    sLogPath = System.Environment.GetFolderPath( System.Environment.SpecialFolder.CommonApplicationData );
+                    sLogPath = Path.Combine( sLogPath, Properties.Resources.SUBDIR_APPDATA_COMPANY );
                     String sSubDir = Properties.Resources.SUBDIR_SYSTEMINFO;
-                    sProjectPath = Path.Combine( sProjectPath, sSubDir );
+                    sLogPath = Path.Combine( sLogPath, sSubDir );
 
-                    m_pEventLogger.LogFilepath = sProjectPath;
+                    m_pEventLogger.LogFilepath = sLogPath;
                     m_pEventLogger.LogFilename = Properties.Resources.FILENAME_EVENTLOGGER;
                     m_pEventLogger.LoggingLevel = eMIROLIX_SSLoggingLevel.Verbose;
                 }
