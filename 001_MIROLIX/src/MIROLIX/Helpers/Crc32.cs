@@ -23,7 +23,7 @@ namespace MIROLIX.Helpers
                 // The low byte of the running value combined with the next input byte selects one
                 // of 256 table entries.
                 byte index = (byte)(((crc) & 0xff) ^ bytes[i]);
-                crc = (uint)((crc >> 8) ^ crcTable[index]);
+                crc = (crc >> 8) ^ crcTable[index];
             }
             return crc;
         }
