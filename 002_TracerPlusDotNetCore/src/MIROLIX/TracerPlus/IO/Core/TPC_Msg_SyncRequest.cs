@@ -486,7 +486,7 @@ namespace MIROLIX.TracerPlus.IO.Core
         {
             if (XMLReader.Name.Equals("filters"))
             {
-                string b;
+                string sFilterValue;
 
                 try
                 {
@@ -572,11 +572,11 @@ namespace MIROLIX.TracerPlus.IO.Core
 
                     // ReadString takes the element's text and leaves the reader on its end tag,
                     // which ReadToNextSibling then moves past.
-                    b = XMLReader.ReadString();
+                    sFilterValue = XMLReader.ReadString();
 
                     MIROLIX_SyncProcessFilter fltr = new MIROLIX_SyncProcessFilter();
 
-                    fltr.FilterValue = b;
+                    fltr.FilterValue = sFilterValue;
                     fltr.ProfileId = nProfileId;
                     fltr.ProcessId = nProcessId;
                     fltr.FilterId = nFilterId;
@@ -775,13 +775,13 @@ namespace MIROLIX.TracerPlus.IO.Core
 
                         if (XMLReader.AttributeCount > 0)
                         {
-                            string sFirstName = XMLReader.GetAttribute("f_idx");
-                            if (sFirstName != null)
+                            string sFieldIndex = XMLReader.GetAttribute("f_idx");
+                            if (sFieldIndex != null)
                             {
                                 // Unlike the other attributes, these int.Parse calls are not
                                 // guarded. One bad value throws to the outer catch, which quietly
                                 // stops loading and keeps the overrides read so far.
-                                nFieldIndex = int.Parse(sFirstName);
+                                nFieldIndex = int.Parse(sFieldIndex);
                             }
                             string sDataType = XMLReader.GetAttribute("dtype");
                             if (sDataType != null)
