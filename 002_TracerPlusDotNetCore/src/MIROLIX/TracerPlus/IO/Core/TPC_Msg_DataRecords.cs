@@ -157,8 +157,7 @@ namespace MIROLIX.TracerPlus.IO.Core
 				// directory.
 				if (m_sBinaryDataPath == null)
 				{
-					var sTmp = AppDomain.CurrentDomain.BaseDirectory;
-					m_sBinaryDataPath = MIROLIX_GenHelper_Core.MakeDirEndInSlash(sTmp) + "bin";
+					m_sBinaryDataPath = MIROLIX_GenHelper_Core.MakeDirEndInSlash(AppDomain.CurrentDomain.BaseDirectory) + "bin";
 				}
 				// The value always ends in a slash, because blob file paths are built by appending
 				// the stored filename directly.
@@ -600,7 +599,7 @@ namespace MIROLIX.TracerPlus.IO.Core
 		//===============================================================
 		public override bool processMessage()
 		{
-			var bIsMove = false;
+			var bRet = false;
 
 			try
 			{
@@ -672,17 +671,17 @@ namespace MIROLIX.TracerPlus.IO.Core
 					DropDownFieldIndex = -1;
 				}
 
-				bIsMove = bParsed;
+				bRet = bParsed;
 			}
 			catch( Exception e )
 			{
-				bIsMove = false;
+				bRet = false;
 				writeExceptionToLog( e );
 			}
 
 			// The raw message is logged at verbose level whether parsing worked or not.
 			writeToErrorLog(getRawMessageAsString(), eMIROLIX_SSLoggingLevel.Verbose);
-			return bIsMove;
+			return bRet;
 		}
 		//===============================================================
 		private bool _processFieldsElement( XmlTextReader xmlFields )
@@ -721,11 +720,11 @@ namespace MIROLIX.TracerPlus.IO.Core
 							nFieldIndex = Int32.Parse( sFieldIndex );
 						}
 					}
-					var sKeyField = xmlFields.ReadString();
+					var sFieldName = xmlFields.ReadString();
 
 					// Each field name becomes a new DataColumn. A name that is already there
 					// throws, which ends the parse of the field list.
-					var aDbCol = DataRows.Columns.Add( sKeyField );
+					var aDbCol = DataRows.Columns.Add( sFieldName );
 					// The dataset sent from TP contains the field index in the columns extended properties, used for syncing up with the TP register
 					if( aDbCol != null && !aDbCol.ExtendedProperties.Contains( "fieldindex" ) )
 					{
@@ -763,12 +762,12 @@ namespace MIROLIX.TracerPlus.IO.Core
 				{
 					return false;
 				}
-				var sRIM = xmlRecords.GetAttribute( "recsinmsg" );
+				var sRecordsInMsg = xmlRecords.GetAttribute( "recsinmsg" );
 				try
 				{
 					// A missing or invalid count is stored as -1. A missing attribute makes
 					// Convert.ToInt32 return 0, not -1.
-					RecordsInMessage = Convert.ToInt32( sRIM );
+					RecordsInMessage = Convert.ToInt32( sRecordsInMsg );
 				}
 				catch
 				{
@@ -1070,11 +1069,11 @@ namespace MIROLIX.TracerPlus.IO.Core
 
 					// The key value comes from the row's column carrying the same field index; with
 					// no such column the row gets no key value and so a placeholder id.
-					int nFI = (int)col.ExtendedProperties["fieldindex"];
+					int nFieldIndex = (int)col.ExtendedProperties["fieldindex"];
 					DataColumn pKeyCol = null;
 					foreach (DataColumn pRowCol in pInsertedRow.Table.Columns)
 					{
-						if (pRowCol.ExtendedProperties.Contains("fieldindex") && (int)pRowCol.ExtendedProperties["fieldindex"] == nFI)
+						if (pRowCol.ExtendedProperties.Contains("fieldindex") && (int)pRowCol.ExtendedProperties["fieldindex"] == nFieldIndex)
 						{
 							pKeyCol = pRowCol;
 							break;
