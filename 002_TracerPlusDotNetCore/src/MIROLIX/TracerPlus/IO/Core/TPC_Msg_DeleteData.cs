@@ -127,7 +127,7 @@ namespace MIROLIX.TracerPlus.IO.Core
 		//===============================================================
 		public override bool processMessage()
 		{
-			var bIsMove = false;
+			var bRet = false;
 			try
 			{
 				if (TPSyncClient != null )
@@ -143,20 +143,20 @@ namespace MIROLIX.TracerPlus.IO.Core
 				
 				// Elements are located in a fixed order. Once msg, md, opts or dttype is missing,
 				// everything after it is skipped and the method returns false.
-				bIsMove = XMLReader.ReadToFollowing("msg");
-				if (bIsMove)
+				bRet = XMLReader.ReadToFollowing("msg");
+				if (bRet)
                 {
-					bIsMove = XMLReader.ReadToFollowing("md");
+					bRet = XMLReader.ReadToFollowing("md");
 				}
-				if (bIsMove)
+				if (bRet)
 				{
-					bIsMove = XMLReader.ReadToFollowing("opts");
+					bRet = XMLReader.ReadToFollowing("opts");
 				}
-				if (bIsMove)
+				if (bRet)
                 {
-					bIsMove = XMLReader.ReadToFollowing("dttype");
+					bRet = XMLReader.ReadToFollowing("dttype");
 				}
-				if (bIsMove)
+				if (bRet)
 				{
 					try
 					{
@@ -173,8 +173,8 @@ namespace MIROLIX.TracerPlus.IO.Core
 					{
 						// ReadElementString needs "s_idx" and "dd_idx" to follow in this exact
 						// order. If either is out of place its value becomes -1.
-						var sDtTblSource = XMLReader.ReadElementString("s_idx");
-						SessionIndex = Convert.ToInt32(sDtTblSource);
+						var sSessionIndex = XMLReader.ReadElementString("s_idx");
+						SessionIndex = Convert.ToInt32(sSessionIndex);
 					}
 					catch
 					{
@@ -182,15 +182,15 @@ namespace MIROLIX.TracerPlus.IO.Core
 					}
 					try
 					{
-						var sDtTblSource = XMLReader.ReadElementString("dd_idx");
-						DropDownFieldIndex = Convert.ToInt32(sDtTblSource);
+						var sDDFieldIndex = XMLReader.ReadElementString("dd_idx");
+						DropDownFieldIndex = Convert.ToInt32(sDDFieldIndex);
 					}
 					catch
 					{
 						DropDownFieldIndex = -1;
 					}
 				}
-				if( bIsMove )
+				if( bRet )
                 {
 					// The reader may already be sitting on "filterfields" after reading "dd_idx",
 					// and searching again would skip past it.
@@ -276,11 +276,11 @@ namespace MIROLIX.TracerPlus.IO.Core
 			}
 			catch( Exception e )
 			{
-				bIsMove = false;
+				bRet = false;
 				writeExceptionToLog( e );
 			}
 
-			return bIsMove;
+			return bRet;
 		}
 	}
 }
