@@ -102,7 +102,7 @@ namespace MIROLIX.TracerPlus.IO.Core
                 xmlTextWriter.WriteAttributeString( "id", String.Format( "{0:000}", (int)PendingMsgID ) ); //$NON-NLS-2$
                 // Padded to ten digits so any non-negative int fits and the header length never
                 // changes. For example, 250 is written as "0000000250".
-                xmlTextWriter.WriteAttributeString( "len", String.Format( "{0:0000000000}", (int)PendingMsgLength ) ); //$NON-NLS-1$ //$NON-NLS-2$
+                xmlTextWriter.WriteAttributeString( "len", String.Format( "{0:0000000000}", PendingMsgLength ) ); //$NON-NLS-1$ //$NON-NLS-2$
                 xmlTextWriter.WriteEndElement();
                 xmlTextWriter.Flush();
 
@@ -166,10 +166,9 @@ namespace MIROLIX.TracerPlus.IO.Core
                 {
                     case eTPC_MsgType.System:
                         {
-                            // The System branch compares ids as ints through a uint cast. The Data
-                            // branch switches on the enum directly. Both match the same underlying
-                            // values.
-                            switch( (int)(uint)PendingMsgID )
+                            // The System branch compares ids as ints. The Data branch switches on
+                            // the enum directly. Both match the same underlying values.
+                            switch( (int)PendingMsgID )
                             {
                                 case ( (int)eTPC_MsgID.OK ):
                                 {
