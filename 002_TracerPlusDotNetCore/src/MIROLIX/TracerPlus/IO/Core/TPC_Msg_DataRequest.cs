@@ -87,12 +87,12 @@ namespace MIROLIX.TracerPlus.IO.Core
             {
                 // Values below 1 are raised to 1 on read as well as write, because processMessage
                 // sets the field directly and can store 0 or a negative value.
-                if (m_nRecordsPerMsg < 1) { m_nRecordsPerMsg = INT_MIN_RECORDS_PER_MSG; }
+                if (m_nRecordsPerMsg < INT_MIN_RECORDS_PER_MSG) { m_nRecordsPerMsg = INT_MIN_RECORDS_PER_MSG; }
                 return m_nRecordsPerMsg; 
             }
             set 
             {
-                if (value < 1) 
+                if (value < INT_MIN_RECORDS_PER_MSG) 
                 { 
                     value = INT_MIN_RECORDS_PER_MSG; 
                 }
@@ -516,8 +516,7 @@ namespace MIROLIX.TracerPlus.IO.Core
                             }
                         }
                         string sColName = XMLReader.ReadString();
-                        string sFieldName = sColName;
-                        DataColumn dcField = new DataColumn(sFieldName);
+                        DataColumn dcField = new DataColumn(sColName);
                         if (nFieldIndex >= 0)
                         {
                             // A negative index is left out, matching createMessage, which writes
