@@ -232,8 +232,8 @@ namespace MIROLIX.TracerPlus.IO.Core
                     }
                     try
                     {
-                        string sStrIndex = XMLReader.ReadElementString("dd_idx");
-                        DropDownFieldIndex = Convert.ToInt32(sStrIndex);
+                        string sDDFieldIndex = XMLReader.ReadElementString("dd_idx");
+                        DropDownFieldIndex = Convert.ToInt32(sDDFieldIndex);
                     }
                     catch
                     {
@@ -241,8 +241,8 @@ namespace MIROLIX.TracerPlus.IO.Core
                     }
                     try
                     {
-                        string sRecordCount = XMLReader.ReadElementString("rcnt_only");
-                        RecordCountOnly = MIROLIX_GenHelper_Core.StringToBool(sRecordCount, false);
+                        string sRecordCountOnly = XMLReader.ReadElementString("rcnt_only");
+                        RecordCountOnly = MIROLIX_GenHelper_Core.StringToBool(sRecordCountOnly, false);
                     }
                     catch
                     {
