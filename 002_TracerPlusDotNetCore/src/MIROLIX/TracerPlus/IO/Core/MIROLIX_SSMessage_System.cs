@@ -844,10 +844,10 @@ namespace MIROLIX.TracerPlus.IO.Core
 				{
 					// A timeout that does not parse as an int is ignored and CommTimeout keeps its
 					// previous value, 0 by default.
-					string nTimeout = XMLReader.ReadElementString("comm_timeout");
+					string sTimeout = XMLReader.ReadElementString("comm_timeout");
 					try 
 					{
-						CommTimeout = int.Parse(nTimeout);
+						CommTimeout = int.Parse(sTimeout);
 					} 
 					catch {}
 				}
