@@ -18,8 +18,8 @@ namespace MIROLIX.TracerPlus.IO.Core
     {
         #region Data Members [Private]
         /// <summary>
-        /// Data message sent during a live sync, carrying filters, the field list and the records
-        /// themselves.
+        /// Sent as the flt_type attribute of the filters element; NOTSET until set, and AND when
+        /// a received value does not parse.
         /// </summary>
         private eMIROLIX_DataSetFilterType m_eFilterType = eMIROLIX_DataSetFilterType.NOTSET;
         private List<MIROLIX_SyncProcessFilter> m_pSyncFilters;
@@ -219,8 +219,8 @@ namespace MIROLIX.TracerPlus.IO.Core
                         xmlMessage.WriteEndElement();
                     }
 
-                    // Fields lacking "includeinmerge" set to true are skipped; the existing
-                    // comments explain why they stay in the list.
+                    // Fields lacking "includeinmerge" set to true are skipped; the comments
+                    // below explain why they stay in the list.
                     foreach (DataColumn fld in this.SyncFields)
                     {
                         sValue = "";
