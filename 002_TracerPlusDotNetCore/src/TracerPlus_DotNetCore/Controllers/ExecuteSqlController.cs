@@ -46,35 +46,35 @@ namespace TracerPlus_DotNetCore.Controllers
                     else
                     {
                         using var reader = await command.ExecuteReaderAsync();
-                        object obj = null;
+                        object oValue = null;
                         while (await reader.ReadAsync())
                         {
                             string sDataType = reader.IsDBNull(0) ? "" : reader.GetFieldType(0).FullName;
                             switch (sDataType)
                             {
                                 case "System.Boolean":
-                                    obj = reader.GetBoolean(0);
-                                    sResult = obj.ToString();
+                                    oValue = reader.GetBoolean(0);
+                                    sResult = oValue.ToString();
                                     break;
                                 case "System.Int16":
-                                    obj = reader.GetInt16(0);
-                                    sResult = string.Format("{0}", obj);
+                                    oValue = reader.GetInt16(0);
+                                    sResult = string.Format("{0}", oValue);
                                     break;
                                 case "System.Int32":
-                                    obj = reader.GetInt32(0);
-                                    sResult = string.Format("{0}", obj);
+                                    oValue = reader.GetInt32(0);
+                                    sResult = string.Format("{0}", oValue);
                                     break;
                                 case "System.Int64":
-                                    obj = reader.GetInt64(0);
-                                    sResult = string.Format("{0}", obj);
+                                    oValue = reader.GetInt64(0);
+                                    sResult = string.Format("{0}", oValue);
                                     break;
                                 case "System.Decimal":
-                                    obj = reader.GetDecimal(0);
-                                    sResult = string.Format("{0}", obj);
+                                    oValue = reader.GetDecimal(0);
+                                    sResult = string.Format("{0}", oValue);
                                     break;
                                 case "System.DateTime":
-                                    obj = reader.GetDateTime(0);
-                                    sResult = string.Format("{0}", obj);
+                                    oValue = reader.GetDateTime(0);
+                                    sResult = string.Format("{0}", oValue);
                                     break;
                                 case "System.Byte[]":
                                     break;
