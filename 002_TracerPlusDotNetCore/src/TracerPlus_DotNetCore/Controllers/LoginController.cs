@@ -161,16 +161,14 @@ namespace TracerPlus_DotNetCore.Controllers
 
                         if(response.IsSuccessStatusCode == true)
                         {
-                            string sResult = await response.Content.ReadAsStringAsync();
-                            sJSONResult = sResult;
+                            sJSONResult = await response.Content.ReadAsStringAsync();
                             //Add sessionmask
                             try
                             {
                                 if(!String.IsNullOrEmpty(sSessionMask))
                                 {
-                                    string mmm = "\"sessionmask\":" + JsonConvert.ToString(sSessionMask) + ",";
-                                    string sSes = sJSONResult.Insert(1, mmm); 
-                                    sJSONResult = sSes;
+                                    string sSessionMaskMember = "\"sessionmask\":" + JsonConvert.ToString(sSessionMask) + ",";
+                                    sJSONResult = sJSONResult.Insert(1, sSessionMaskMember);
                                 }
                             }
                             catch(Exception exx)
