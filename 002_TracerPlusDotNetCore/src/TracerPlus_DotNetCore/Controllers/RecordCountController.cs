@@ -54,8 +54,8 @@ namespace TracerPlus_DotNetCore.Controllers
                 int nResult = -1;
                 if (value[0].table.name == "AppState")
                 {
-                    string setHash = TPContext_Helper.getWhereClause(value[1].where, nSessionIndex, value[2].type, null, true, null);
-                    nResult = m_pCoreDataContext.AppState.FromSqlRaw("SELECT * FROM AppState" + setHash).Count();
+                    string sWhereClause = TPContext_Helper.getWhereClause(value[1].where, nSessionIndex, value[2].type, null, true, null);
+                    nResult = m_pCoreDataContext.AppState.FromSqlRaw("SELECT * FROM AppState" + sWhereClause).Count();
                 }
                 // Check if in live mode
                 else if (nSessionIndex >= 0 && m_pTPConfig != null)
@@ -81,9 +81,9 @@ namespace TracerPlus_DotNetCore.Controllers
                     if (nResult < 0)
                     {
                         var table = m_pDbContext.getSessionByIndex(nSessionIndex);
-                        string sSetName = m_pDbContext.getMappedTableName(nSessionIndex, false, false);
-                        string setHash = TPContext_Helper.getWhereClause(value[1].where, nSessionIndex, value[2].type, m_pDbContext, true, pSession);
-                        nResult = m_pDbContext.fromSqlRaw<Session>(m_pDbContext.getSessionTypeByIndex(nSessionIndex), "SELECT * FROM " + sSetName + setHash).Count();
+                        string sTableName = m_pDbContext.getMappedTableName(nSessionIndex, false, false);
+                        string sWhereClause = TPContext_Helper.getWhereClause(value[1].where, nSessionIndex, value[2].type, m_pDbContext, true, pSession);
+                        nResult = m_pDbContext.fromSqlRaw<Session>(m_pDbContext.getSessionTypeByIndex(nSessionIndex), "SELECT * FROM " + sTableName + sWhereClause).Count();
                     }
                 }
                 sResult = nResult.ToString();
