@@ -57,7 +57,7 @@ namespace TracerPlus_DotNetCore.Controllers
         [HttpPost]
         public ActionResult<string> Import([FromBody] ExportDataJSON[] value)
         {
-            string lbl = "";
+            string sResult = "";
             try
             {
                 if (m_pEventLogger.LoggingLevel == eMIROLIX_SSLoggingLevel.Verbose)
@@ -139,7 +139,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     {
                         bWriteSuccess = _writeToDelimitedFile(value[0].exportdata, aListOfRowsToWrite, value[1].fields, sPath);
                     }
-                    if (!bWriteSuccess) { return lbl; }
+                    if (!bWriteSuccess) { return sResult; }
                     if (bDeleteAfterExport)
                     {
                         var sTableNameToDeleteFrom = m_pDbContext.getMappedTableName(nSessionIndex, false, false);
@@ -162,7 +162,7 @@ namespace TracerPlus_DotNetCore.Controllers
                         m_pDbContext.Database.ExecuteSqlRaw(sSql);
                     }
 
-                    lbl = "{\"filename\":\"" + sFilename + "\"}";
+                    sResult = "{\"filename\":\"" + sFilename + "\"}";
                 }
 
             }
@@ -170,7 +170,7 @@ namespace TracerPlus_DotNetCore.Controllers
             {
                 m_pEventLogger.logException(eX);
             }
-            return lbl;
+            return sResult;
         }
 
         private List<object> _getRowsForExport(int nSessionIndex, FieldProps[] aFields, FilterProps[] aFilters, int nFltType, bool bFixedWidth)

@@ -38,7 +38,7 @@ namespace TracerPlus_DotNetCore.Controllers
         [HttpPost]
         public ActionResult<string> Import([FromBody] ImportDataJSON[] value)
         {
-            string lbl = "";
+            string sResult = "";
             try
             {
                 if (m_pEventLogger.LoggingLevel == eMIROLIX_SSLoggingLevel.Verbose)
@@ -119,7 +119,7 @@ namespace TracerPlus_DotNetCore.Controllers
                                 }
                                 m_pDbContext.SaveChanges();
                                 pTransaction.Commit();
-                                lbl = "{\"filename\":\"" + sFilename + "\"}";
+                                sResult = "{\"filename\":\"" + sFilename + "\"}";
                             }
                         }
                     }
@@ -160,7 +160,7 @@ namespace TracerPlus_DotNetCore.Controllers
                                 }
                                 m_pDbContext.SaveChanges();
                                 pTransaction.Commit();
-                                lbl = "{\"filename\":\"" + sFilename + "\"}";
+                                sResult = "{\"filename\":\"" + sFilename + "\"}";
                             }
                         }
                     }
@@ -176,7 +176,7 @@ namespace TracerPlus_DotNetCore.Controllers
             {
                 m_pEventLogger.logException(eX);
             }
-            return lbl;
+            return sResult;
         }
     }
 }
