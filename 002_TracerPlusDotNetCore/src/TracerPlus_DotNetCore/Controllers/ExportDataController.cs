@@ -148,14 +148,14 @@ namespace TracerPlus_DotNetCore.Controllers
                         {
                             if (Microsoft.EntityFrameworkCore.SqliteDatabaseFacadeExtensions.IsSqlite(m_pDbContext.Database))
                             {
-                                sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type,(TPUserDataDbContext)m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
+                                sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type,m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
                             }else if (Microsoft.EntityFrameworkCore.SqlServerDatabaseFacadeExtensions.IsSqlServer(m_pDbContext.Database))
                             {
-                                sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type, (TPUserDataDbContext)m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
+                                sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type, m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
                             }
                             else
                             {
-                                sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type, (TPUserDataDbContext)m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
+                                sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type, m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
                             }
                         }
                         var sSql = string.Format("DELETE FROM {0} {1}", sTableNameToDeleteFrom, sWhere);
@@ -189,7 +189,7 @@ namespace TracerPlus_DotNetCore.Controllers
                 {
                     var sTableName = m_pDbContext.getMappedTableName(nSessionIndex, false, false);
                     var sField = "*";
-                    var sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(aFilters, nSessionIndex, nFltType, (TPUserDataDbContext)m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
+                    var sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(aFilters, nSessionIndex, nFltType, m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
                     sQuery = "SELECT " + sField + " FROM " + sTableName + sWhere;
 
                 }
@@ -197,14 +197,14 @@ namespace TracerPlus_DotNetCore.Controllers
                 {
                     var sTableName = m_pDbContext.getMappedTableName(nSessionIndex, false, false);
                     var sField = "*";
-                    var sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(aFilters, nSessionIndex, nFltType, (TPUserDataDbContext)m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
+                    var sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(aFilters, nSessionIndex, nFltType, m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
                     sQuery = "SELECT " + sField + " FROM " + sTableName + sWhere;
                 }
                 else
                 {
                     var sTableName = m_pDbContext.getMappedTableName(nSessionIndex, false, false);
                     var sField = "*";
-                    var sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(aFilters, nSessionIndex, nFltType, (TPUserDataDbContext)m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
+                    var sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(aFilters, nSessionIndex, nFltType, m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
                     sQuery = "SELECT " + sField + " FROM " + sTableName + sWhere;
                 }
 
