@@ -309,8 +309,8 @@ namespace TracerPlus_DotNetCore.Controllers
 
                     foreach (var row in aRowsToWrite)
                     {
-                        IDictionary<string, object> d = (IDictionary<string, object>)row;
-                        if (d != null)
+                        IDictionary<string, object> pFieldValues = (IDictionary<string, object>)row;
+                        if (pFieldValues != null)
                         {
                             writer.WriteLine("<tr>");
                             for (int i = 0; i < aFields.Length; i++)
@@ -318,7 +318,7 @@ namespace TracerPlus_DotNetCore.Controllers
                                 if (!aFields[i].name.Equals("rec_id"))
                                 {
                                     string sVal = "";
-                                    if (d.TryGetValue(aFields[i].name, out object oVal) && !string.IsNullOrEmpty((string)oVal))
+                                    if (pFieldValues.TryGetValue(aFields[i].name, out object oVal) && !string.IsNullOrEmpty((string)oVal))
                                     {
                                         sVal = (string)oVal;
                                     }
@@ -419,15 +419,15 @@ namespace TracerPlus_DotNetCore.Controllers
 
                     foreach (var row in aRowsToWrite)
                     {
-                        IDictionary<string, object> d = (IDictionary<string, object>)row;
-                        if (d != null)
+                        IDictionary<string, object> pFieldValues = (IDictionary<string, object>)row;
+                        if (pFieldValues != null)
                         {
                             xWr.WriteStartElement("Record");
                             for (int i = 0; i < aFields.Length; i++)
                             {
                                 if (!aFields[i].name.Equals("rec_id"))
                                 {
-                                    d.TryGetValue(aFields[i].name, out object oVal);
+                                    pFieldValues.TryGetValue(aFields[i].name, out object oVal);
                                     xWr.WriteElementString(XmlConvert.EncodeLocalName(aFields[i].displayname), (string)oVal);
                                 }
                             }
