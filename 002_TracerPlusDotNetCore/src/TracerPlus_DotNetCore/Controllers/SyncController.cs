@@ -65,7 +65,7 @@ namespace TracerPlus_DotNetCore.Controllers
                 {
                     MIROLIX_Session_Core pSessionCfg = new MIROLIX_Session_Core();
                     pSessionCfg.fromJSON(aSessions[nIndex].session);
-                    aSessionCfgs.Add((MIROLIX_Session)pSessionCfg);
+                    aSessionCfgs.Add(pSessionCfg);
                 }
 
                 int nSessionIndex = 0;
