@@ -75,7 +75,7 @@ namespace TracerPlus_DotNetCore.Controllers
                         }
                     }
                     m_pCoreDataContext.AppState.Add(state);
-                    int nWriteCount = m_pCoreDataContext.SaveChanges();
+                    m_pCoreDataContext.SaveChanges();
                     nResultRecordId = state.rec_id;
                 }
                 else
