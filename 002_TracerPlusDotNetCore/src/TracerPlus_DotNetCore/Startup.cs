@@ -117,7 +117,7 @@ namespace TracerPlus_DotNetCore
             {
                 // override default app database path, creating its folder when it is not there yet
                 Directory.CreateDirectory(databasepath);
-                sCoreDbConnString = "Filename=" + Path.Combine(databasepath, "TracerPlusCore.db"); ;
+                sCoreDbConnString = "Filename=" + Path.Combine(databasepath, "TracerPlusCore.db");
                 if (!userdefineddb)
                 {
                     // override the default tracerplus database path
