@@ -57,7 +57,7 @@ namespace TracerPlus_DotNetCore.Controllers
         [HttpPost]
         public ActionResult<string> Import([FromBody] ExportDataJSON[] value)
         {
-            string lbl = "";
+            string sResult = "";
             try
             {
                 if (m_pEventLogger.LoggingLevel == eMIROLIX_SSLoggingLevel.Verbose)
@@ -139,7 +139,7 @@ namespace TracerPlus_DotNetCore.Controllers
                     {
                         bWriteSuccess = _writeToDelimitedFile(value[0].exportdata, aListOfRowsToWrite, value[1].fields, sPath);
                     }
-                    if (!bWriteSuccess) { return lbl; }
+                    if (!bWriteSuccess) { return sResult; }
                     if (bDeleteAfterExport)
                     {
                         var sTableNameToDeleteFrom = m_pDbContext.getMappedTableName(nSessionIndex, false, false);
@@ -148,21 +148,21 @@ namespace TracerPlus_DotNetCore.Controllers
                         {
                             if (Microsoft.EntityFrameworkCore.SqliteDatabaseFacadeExtensions.IsSqlite(m_pDbContext.Database))
                             {
-                                sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type,(TPUserDataDbContext)m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
+                                sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type,m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
                             }else if (Microsoft.EntityFrameworkCore.SqlServerDatabaseFacadeExtensions.IsSqlServer(m_pDbContext.Database))
                             {
-                                sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type, (TPUserDataDbContext)m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
+                                sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type, m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
                             }
                             else
                             {
-                                sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type, (TPUserDataDbContext)m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
+                                sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type, m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
                             }
                         }
                         var sSql = string.Format("DELETE FROM {0} {1}", sTableNameToDeleteFrom, sWhere);
                         m_pDbContext.Database.ExecuteSqlRaw(sSql);
                     }
 
-                    lbl = "{\"filename\":\"" + sFilename + "\"}";
+                    sResult = "{\"filename\":\"" + sFilename + "\"}";
                 }
 
             }
@@ -170,7 +170,7 @@ namespace TracerPlus_DotNetCore.Controllers
             {
                 m_pEventLogger.logException(eX);
             }
-            return lbl;
+            return sResult;
         }
 
         private List<object> _getRowsForExport(int nSessionIndex, FieldProps[] aFields, FilterProps[] aFilters, int nFltType, bool bFixedWidth)
@@ -189,7 +189,7 @@ namespace TracerPlus_DotNetCore.Controllers
                 {
                     var sTableName = m_pDbContext.getMappedTableName(nSessionIndex, false, false);
                     var sField = "*";
-                    var sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(aFilters, nSessionIndex, nFltType, (TPUserDataDbContext)m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
+                    var sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(aFilters, nSessionIndex, nFltType, m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
                     sQuery = "SELECT " + sField + " FROM " + sTableName + sWhere;
 
                 }
@@ -197,14 +197,14 @@ namespace TracerPlus_DotNetCore.Controllers
                 {
                     var sTableName = m_pDbContext.getMappedTableName(nSessionIndex, false, false);
                     var sField = "*";
-                    var sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(aFilters, nSessionIndex, nFltType, (TPUserDataDbContext)m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
+                    var sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(aFilters, nSessionIndex, nFltType, m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
                     sQuery = "SELECT " + sField + " FROM " + sTableName + sWhere;
                 }
                 else
                 {
                     var sTableName = m_pDbContext.getMappedTableName(nSessionIndex, false, false);
                     var sField = "*";
-                    var sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(aFilters, nSessionIndex, nFltType, (TPUserDataDbContext)m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
+                    var sWhere = TracerPlus_DotNetCore.TPCore.TPContext_Helper.getWhereClause(aFilters, nSessionIndex, nFltType, m_pDbContext, true, (MIROLIX_Session_Core)pSessionHandle);
                     sQuery = "SELECT " + sField + " FROM " + sTableName + sWhere;
                 }
 
@@ -309,8 +309,8 @@ namespace TracerPlus_DotNetCore.Controllers
 
                     foreach (var row in aRowsToWrite)
                     {
-                        IDictionary<string, object> d = (IDictionary<string, object>)row;
-                        if (d != null)
+                        IDictionary<string, object> pFieldValues = (IDictionary<string, object>)row;
+                        if (pFieldValues != null)
                         {
                             writer.WriteLine("<tr>");
                             for (int i = 0; i < aFields.Length; i++)
@@ -318,7 +318,7 @@ namespace TracerPlus_DotNetCore.Controllers
                                 if (!aFields[i].name.Equals("rec_id"))
                                 {
                                     string sVal = "";
-                                    if (d.TryGetValue(aFields[i].name, out object oVal) && !string.IsNullOrEmpty((string)oVal))
+                                    if (pFieldValues.TryGetValue(aFields[i].name, out object oVal) && !string.IsNullOrEmpty((string)oVal))
                                     {
                                         sVal = (string)oVal;
                                     }
@@ -419,15 +419,15 @@ namespace TracerPlus_DotNetCore.Controllers
 
                     foreach (var row in aRowsToWrite)
                     {
-                        IDictionary<string, object> d = (IDictionary<string, object>)row;
-                        if (d != null)
+                        IDictionary<string, object> pFieldValues = (IDictionary<string, object>)row;
+                        if (pFieldValues != null)
                         {
                             xWr.WriteStartElement("Record");
                             for (int i = 0; i < aFields.Length; i++)
                             {
                                 if (!aFields[i].name.Equals("rec_id"))
                                 {
-                                    d.TryGetValue(aFields[i].name, out object oVal);
+                                    pFieldValues.TryGetValue(aFields[i].name, out object oVal);
                                     xWr.WriteElementString(XmlConvert.EncodeLocalName(aFields[i].displayname), (string)oVal);
                                 }
                             }
