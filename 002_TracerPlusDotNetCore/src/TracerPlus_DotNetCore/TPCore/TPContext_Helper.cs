@@ -64,7 +64,7 @@ namespace TracerPlus_DotNetCore.TPCore
                 // Use reflection to get property names, to create table, Only first time, others will follow 
                 if (oProps == null)
                 {
-                    oProps = ((Type)rec.GetType()).GetProperties();
+                    oProps = rec.GetType().GetProperties();
                     foreach (PropertyInfo pi in oProps)
                     {
                         Type colType = pi.PropertyType;
@@ -430,9 +430,9 @@ namespace TracerPlus_DotNetCore.TPCore
                 foreach( DataColumn pCol in pFieldData.Table.Columns )
                 {
                     eMIROLIX_ColExtendedProps_TPDataTypes eFieldType = eMIROLIX_ColExtendedProps_TPDataTypes.Text;
-                    if( pCol.ExtendedProperties.Contains( (string)"datatype" ) )
+                    if( pCol.ExtendedProperties.Contains( "datatype" ) )
                     {
-                        eFieldType = (eMIROLIX_ColExtendedProps_TPDataTypes)pCol.ExtendedProperties[(string)"datatype"];
+                        eFieldType = (eMIROLIX_ColExtendedProps_TPDataTypes)pCol.ExtendedProperties["datatype"];
                     }
                     if( eFieldType.Equals( eMIROLIX_ColExtendedProps_TPDataTypes.Signature ) ||
                         eFieldType.Equals( eMIROLIX_ColExtendedProps_TPDataTypes.Image ) )
@@ -443,7 +443,7 @@ namespace TracerPlus_DotNetCore.TPCore
                         if( !string.IsNullOrEmpty(sValue) )
                         {
                             pModel.blob            = sValue;
-                            pModel.field_index     = pCol.ExtendedProperties[(string)"fieldindex"].ToString();
+                            pModel.field_index     = pCol.ExtendedProperties["fieldindex"].ToString();
                             lstRetVal.Add(pModel);
 
                             // replace content of blob data with a text description in original prop
