@@ -176,7 +176,7 @@ namespace TracerPlus_DotNetCore.TPCore
 				}
 			}
 
-			//3. Set related variables
+			// Set related variables
 			initUsers();
 		}
 
