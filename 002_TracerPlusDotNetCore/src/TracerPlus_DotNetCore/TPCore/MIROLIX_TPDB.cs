@@ -210,7 +210,7 @@ namespace TracerPlus_DotNetCore.TPCore
                 }
                 else if (nSessionIndex >= 0)
                 {
-                    bool bSessionFound = true;
+                    bool bReadFromDisk = true;
                     bool bLiveRowAdded = false;
 
                     // get the live session information
@@ -233,7 +233,7 @@ namespace TracerPlus_DotNetCore.TPCore
                                 DataTable result = client.doLiveModeSelect(nSessionIndex, value[1].fields, value[2].where, TPContext_Helper.getFilterTypeFromJson(value[2].type), value[3].limits);
                                 if (result != null)
                                 {
-                                    bSessionFound = false;
+                                    bReadFromDisk = false;
                                     bIsEmbeddedBlobs = true;
                                 }
                                 if (result != null && result.Rows != null && result.Rows.Count > 0)
@@ -330,7 +330,7 @@ namespace TracerPlus_DotNetCore.TPCore
                         }
 
                         // if we couldn't query the live session, get it the disk
-                        if (bSessionFound)
+                        if (bReadFromDisk)
                         {
                             string sessionSQL = "";
                             int nOffsetCutoff = -1;
