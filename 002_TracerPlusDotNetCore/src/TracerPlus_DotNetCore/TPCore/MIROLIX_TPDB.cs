@@ -591,7 +591,7 @@ namespace TracerPlus_DotNetCore.TPCore
             {
                 json = "[";
                 bool bFieldAdded = false;
-                bool bTestPassed = false;
+                bool bHasNotFoundValue = false;
                 int fieldIndex = 1;
                 bool bLoop = true;
                 while (bLoop)
@@ -607,7 +607,7 @@ namespace TracerPlus_DotNetCore.TPCore
                             string theValue = "";
                             if (null != fieldProp.notfound)
                             {
-                                bTestPassed = true;
+                                bHasNotFoundValue = true;
                                 theValue = fieldProp.notfound;
                             }
 
@@ -626,7 +626,7 @@ namespace TracerPlus_DotNetCore.TPCore
                 json += "]";
 
                 // This prevents "notfound" items from being returned when nothing was found.
-                if (!bTestPassed)
+                if (!bHasNotFoundValue)
                 {
                     json = "";
                 }
