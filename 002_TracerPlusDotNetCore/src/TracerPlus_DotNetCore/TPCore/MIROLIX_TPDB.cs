@@ -349,12 +349,12 @@ namespace TracerPlus_DotNetCore.TPCore
                                                                                         (MIROLIX_Session_Core)session);
 
                                 // limit
-                                string strWhereLimit = TPContext_Helper.getLimitClause(value[3].limits, m_pDbContext);
+                                string strLimit = TPContext_Helper.getLimitClause(value[3].limits, m_pDbContext);
 
                                 // sort
                                 string strSort = TPContext_Helper.getSortClause(value[4].sort, nSessionIndex, m_pDbContext);
 
-                                sessionSQL = "SELECT " + strTermsToLookup + " FROM " + strLookupTableName + strWhere + strSort + strWhereLimit;
+                                sessionSQL = "SELECT " + strTermsToLookup + " FROM " + strLookupTableName + strWhere + strSort + strLimit;
                             }
                             else if (this.m_pDbContext.Database.IsSqlServer())
                             {
@@ -414,12 +414,12 @@ namespace TracerPlus_DotNetCore.TPCore
                                                                             sessionSQL);
 
                             // add the records
-                            int tempindex = 0;
+                            int nSkippedRows = 0;
                             foreach (Session sessionValue in lResult)
                             {
-                                if (nOffsetCutoff >= 0 && tempindex < nOffsetCutoff)
+                                if (nOffsetCutoff >= 0 && nSkippedRows < nOffsetCutoff)
                                 {
-                                    tempindex++;
+                                    nSkippedRows++;
                                     continue;
                                 }
 
