@@ -1536,9 +1536,9 @@ namespace TracerPlus_DotNetCore.TPCore
 
 		public static bool IsFieldRequested(FieldProps[] aRequestedFields, string sFieldName)
 		{
-			foreach (FieldProps nFld in aRequestedFields)
+			foreach (FieldProps pFld in aRequestedFields)
 			{
-				if (nFld.name.Equals(sFieldName))
+				if (pFld.name.Equals(sFieldName))
 				{
 					return true;
 				}
