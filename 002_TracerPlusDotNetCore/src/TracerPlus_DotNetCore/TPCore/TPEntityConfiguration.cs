@@ -89,7 +89,7 @@ namespace TracerPlus_DotNetCore.TPCore
 						if (m_pConfig[sRecIdKey] != null)
 						{
 							string colName = m_pConfig[sRecIdKey];
-							var fld = builder
+							builder
 								.Property<string>(sFieldKey)
 								.HasColumnName(colName);
 							string colDataType = m_pConfig[sDataTypeKey];
