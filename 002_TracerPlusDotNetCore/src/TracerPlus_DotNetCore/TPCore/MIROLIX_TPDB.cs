@@ -111,8 +111,8 @@ namespace TracerPlus_DotNetCore.TPCore
                 else if (!String.IsNullOrEmpty(value[0].table.name) && value[0].table.name.Contains("_DD"))
                 {
                     string table_name = m_pDbContext.getMappedTableName(nSessionIndex, true, false);
-                    string extract_blob_field_number = Regex.Match(value[0].table.name, @"\d+$").Value;
-                    int fieldIndex = Int32.Parse(extract_blob_field_number) - 1;
+                    string dropdown_field_number = Regex.Match(value[0].table.name, @"\d+$").Value;
+                    int fieldIndex = Int32.Parse(dropdown_field_number) - 1;
                     string where = TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type, null, false); // false = take out the WHERE since we append it to the sql statement
                     if (!String.IsNullOrWhiteSpace(where))
                     {
