@@ -111,8 +111,8 @@ namespace TracerPlus_DotNetCore.TPCore
                 else if (!String.IsNullOrEmpty(value[0].table.name) && value[0].table.name.Contains("_DD"))
                 {
                     string table_name = m_pDbContext.getMappedTableName(nSessionIndex, true, false);
-                    string extract_blob_field_number = Regex.Match(value[0].table.name, @"\d+$").Value;
-                    int fieldIndex = Int32.Parse(extract_blob_field_number) - 1;
+                    string dropdown_field_number = Regex.Match(value[0].table.name, @"\d+$").Value;
+                    int fieldIndex = Int32.Parse(dropdown_field_number) - 1;
                     string where = TPContext_Helper.getWhereClause(value[2].where, nSessionIndex, value[2].type, null, false); // false = take out the WHERE since we append it to the sql statement
                     if (!String.IsNullOrWhiteSpace(where))
                     {
@@ -210,7 +210,7 @@ namespace TracerPlus_DotNetCore.TPCore
                 }
                 else if (nSessionIndex >= 0)
                 {
-                    bool bSessionFound = true;
+                    bool bReadFromDisk = true;
                     bool bLiveRowAdded = false;
 
                     // get the live session information
@@ -233,7 +233,7 @@ namespace TracerPlus_DotNetCore.TPCore
                                 DataTable result = client.doLiveModeSelect(nSessionIndex, value[1].fields, value[2].where, TPContext_Helper.getFilterTypeFromJson(value[2].type), value[3].limits);
                                 if (result != null)
                                 {
-                                    bSessionFound = false;
+                                    bReadFromDisk = false;
                                     bIsEmbeddedBlobs = true;
                                 }
                                 if (result != null && result.Rows != null && result.Rows.Count > 0)
@@ -330,7 +330,7 @@ namespace TracerPlus_DotNetCore.TPCore
                         }
 
                         // if we couldn't query the live session, get it the disk
-                        if (bSessionFound)
+                        if (bReadFromDisk)
                         {
                             string sessionSQL = "";
                             int nOffsetCutoff = -1;
@@ -349,12 +349,12 @@ namespace TracerPlus_DotNetCore.TPCore
                                                                                         (MIROLIX_Session_Core)session);
 
                                 // limit
-                                string strWhereLimit = TPContext_Helper.getLimitClause(value[3].limits, m_pDbContext);
+                                string strLimit = TPContext_Helper.getLimitClause(value[3].limits, m_pDbContext);
 
                                 // sort
                                 string strSort = TPContext_Helper.getSortClause(value[4].sort, nSessionIndex, m_pDbContext);
 
-                                sessionSQL = "SELECT " + strTermsToLookup + " FROM " + strLookupTableName + strWhere + strSort + strWhereLimit;
+                                sessionSQL = "SELECT " + strTermsToLookup + " FROM " + strLookupTableName + strWhere + strSort + strLimit;
                             }
                             else if (this.m_pDbContext.Database.IsSqlServer())
                             {
@@ -414,12 +414,12 @@ namespace TracerPlus_DotNetCore.TPCore
                                                                             sessionSQL);
 
                             // add the records
-                            int tempindex = 0;
+                            int nSkippedRows = 0;
                             foreach (Session sessionValue in lResult)
                             {
-                                if (nOffsetCutoff >= 0 && tempindex < nOffsetCutoff)
+                                if (nOffsetCutoff >= 0 && nSkippedRows < nOffsetCutoff)
                                 {
-                                    tempindex++;
+                                    nSkippedRows++;
                                     continue;
                                 }
 
@@ -591,7 +591,7 @@ namespace TracerPlus_DotNetCore.TPCore
             {
                 json = "[";
                 bool bFieldAdded = false;
-                bool bTestPassed = false;
+                bool bHasNotFoundValue = false;
                 int fieldIndex = 1;
                 bool bLoop = true;
                 while (bLoop)
@@ -607,7 +607,7 @@ namespace TracerPlus_DotNetCore.TPCore
                             string theValue = "";
                             if (null != fieldProp.notfound)
                             {
-                                bTestPassed = true;
+                                bHasNotFoundValue = true;
                                 theValue = fieldProp.notfound;
                             }
 
@@ -626,7 +626,7 @@ namespace TracerPlus_DotNetCore.TPCore
                 json += "]";
 
                 // This prevents "notfound" items from being returned when nothing was found.
-                if (!bTestPassed)
+                if (!bHasNotFoundValue)
                 {
                     json = "";
                 }

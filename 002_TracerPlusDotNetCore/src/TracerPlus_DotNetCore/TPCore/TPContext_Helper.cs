@@ -64,7 +64,7 @@ namespace TracerPlus_DotNetCore.TPCore
                 // Use reflection to get property names, to create table, Only first time, others will follow 
                 if (oProps == null)
                 {
-                    oProps = ((Type)rec.GetType()).GetProperties();
+                    oProps = rec.GetType().GetProperties();
                     foreach (PropertyInfo pi in oProps)
                     {
                         Type colType = pi.PropertyType;
@@ -430,9 +430,9 @@ namespace TracerPlus_DotNetCore.TPCore
                 foreach( DataColumn pCol in pFieldData.Table.Columns )
                 {
                     eMIROLIX_ColExtendedProps_TPDataTypes eFieldType = eMIROLIX_ColExtendedProps_TPDataTypes.Text;
-                    if( pCol.ExtendedProperties.Contains( (string)"datatype" ) )
+                    if( pCol.ExtendedProperties.Contains( "datatype" ) )
                     {
-                        eFieldType = (eMIROLIX_ColExtendedProps_TPDataTypes)pCol.ExtendedProperties[(string)"datatype"];
+                        eFieldType = (eMIROLIX_ColExtendedProps_TPDataTypes)pCol.ExtendedProperties["datatype"];
                     }
                     if( eFieldType.Equals( eMIROLIX_ColExtendedProps_TPDataTypes.Signature ) ||
                         eFieldType.Equals( eMIROLIX_ColExtendedProps_TPDataTypes.Image ) )
@@ -443,7 +443,7 @@ namespace TracerPlus_DotNetCore.TPCore
                         if( !string.IsNullOrEmpty(sValue) )
                         {
                             pModel.blob            = sValue;
-                            pModel.field_index     = pCol.ExtendedProperties[(string)"fieldindex"].ToString();
+                            pModel.field_index     = pCol.ExtendedProperties["fieldindex"].ToString();
                             lstRetVal.Add(pModel);
 
                             // replace content of blob data with a text description in original prop
@@ -1360,7 +1360,7 @@ namespace TracerPlus_DotNetCore.TPCore
         /// using the pattern entityType.getProperty("<property name>"), thru which we get the pProp variable of type PropertyBuilder.
         /// The value converters we use are custom string-to-type converters. The last parameter provided is used to determine which converter type
         /// to use - for instance, to convert from/to string to decimal, use a converter type of Tp.DB_DATATYPE_DECIMAL.
-        /// For more information on the Value Converter feature available in MSDDB 2.0, please see
+        /// For more information on the Value Converter feature available in EF Core 2.0, please see
         ///     https://docs.microsoft.com/en-us/ef/core/modeling/value-conversions
         ///     https://github.com/aspnet/EntityFramework/pull/8692
         /// </summary>
@@ -1413,7 +1413,7 @@ namespace TracerPlus_DotNetCore.TPCore
         /// ***** IMPORTANT NOTE: THIS METHOD SHOULD BE CALLED *** ONLY ** FOR INT PRIMARY KEY FIELDS!!! ****
         /// The value converters we use are custom int-to-type converters. The last parameter provided is used to determine which converter type
         /// to use - for instance, to convert from/to string to decimal, use a converter type of Tp.DB_DATATYPE_DECIMAL.
-        /// For more information on the Value Converter feature available in MSDDB 2.0, please see
+        /// For more information on the Value Converter feature available in EF Core 2.0, please see
         ///     https://docs.microsoft.com/en-us/ef/core/modeling/value-conversions
         ///     https://github.com/aspnet/EntityFramework/pull/8692
         /// </summary>
