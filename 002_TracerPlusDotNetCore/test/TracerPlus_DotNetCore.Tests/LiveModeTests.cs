@@ -55,7 +55,7 @@ namespace TracerPlus_DotNetCore.Tests
         const string FIELDS = "{\"name\":\"Field1\"},{\"name\":\"Field2\"},{\"name\":\"Field3\"}";
 
         [Fact]
-        public void E15_LiveSession_PostSelectUpdateCountDelete_WorkOnTheHostsRecords()
+        public void LiveSession_PostSelectUpdateCountDelete_WorkOnTheHostsRecords()
         {
             using (SyncHost host = StartHost("5,0,apple,3\n5,0,pear,10\n5,0,plum,7\n"))
             using (Engine engine = new Engine())
@@ -81,7 +81,7 @@ namespace TracerPlus_DotNetCore.Tests
         }
 
         [Fact]
-        public void E16_Sync_SendsTheDevicesRecordsUp_AndTakesTheHostsRecords()
+        public void Sync_SendsTheDevicesRecordsUp_AndTakesTheHostsRecords()
         {
             using (SyncHost host = StartHost("6,0,host1,a\n"))
             using (Engine engine = new Engine())
