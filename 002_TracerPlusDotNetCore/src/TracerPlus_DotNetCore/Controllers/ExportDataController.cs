@@ -55,14 +55,14 @@ namespace TracerPlus_DotNetCore.Controllers
         }
 
         [HttpPost]
-        public ActionResult<string> Import([FromBody] ExportDataJSON[] value)
+        public ActionResult<string> Export([FromBody] ExportDataJSON[] value)
         {
             string sResult = "";
             try
             {
                 if (m_pEventLogger.LoggingLevel == eMIROLIX_SSLoggingLevel.Verbose)
                 {
-                    m_pEventLogger.logMessage("ImportDataController::Import: " + JsonConvert.SerializeObject(value), eMIROLIX_SSLoggingLevel.Verbose);
+                    m_pEventLogger.logMessage("ExportDataController::Export: " + JsonConvert.SerializeObject(value), eMIROLIX_SSLoggingLevel.Verbose);
                 }
 
                 string sFilename = value[0].exportdata.filename;
