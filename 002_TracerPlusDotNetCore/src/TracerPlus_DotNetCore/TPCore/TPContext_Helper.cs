@@ -1360,7 +1360,7 @@ namespace TracerPlus_DotNetCore.TPCore
         /// using the pattern entityType.getProperty("<property name>"), thru which we get the pProp variable of type PropertyBuilder.
         /// The value converters we use are custom string-to-type converters. The last parameter provided is used to determine which converter type
         /// to use - for instance, to convert from/to string to decimal, use a converter type of Tp.DB_DATATYPE_DECIMAL.
-        /// For more information on the Value Converter feature available in EF Core 2.0, please see
+        /// For more information on the Value Converter feature available in EF Core 2.1, please see
         ///     https://docs.microsoft.com/en-us/ef/core/modeling/value-conversions
         ///     https://github.com/aspnet/EntityFramework/pull/8692
         /// </summary>
@@ -1413,7 +1413,7 @@ namespace TracerPlus_DotNetCore.TPCore
         /// ***** IMPORTANT NOTE: THIS METHOD SHOULD BE CALLED *** ONLY ** FOR INT PRIMARY KEY FIELDS!!! ****
         /// The value converters we use are custom int-to-type converters. The last parameter provided is used to determine which converter type
         /// to use - for instance, to convert from/to string to decimal, use a converter type of Tp.DB_DATATYPE_DECIMAL.
-        /// For more information on the Value Converter feature available in EF Core 2.0, please see
+        /// For more information on the Value Converter feature available in EF Core 2.1, please see
         ///     https://docs.microsoft.com/en-us/ef/core/modeling/value-conversions
         ///     https://github.com/aspnet/EntityFramework/pull/8692
         /// </summary>
